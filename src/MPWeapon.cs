@@ -1,0 +1,23 @@
+using Photon;
+using UnityEngine;
+
+public class MPWeapon : Photon.MonoBehaviour {
+
+    public Vector3 offset;
+
+    public bool isUsed;
+    public bool allowShoot;
+
+    public GameObject pickUpTrigger;
+
+    public PhotonView owner;
+
+    public Rigidbody2D rb;
+
+    /// <summary>
+    /// Empty by default; subclasses override it.
+    /// </summary>
+    public virtual void WeaponSelected(PhotonView player)
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class SelfCollision : MonoBehaviour
+{
+	public SelfCollision()
+	{
+	}
+
+	/// <summary>
+	/// Turns off collisions between every pair of colliders under this object, including each
+	/// collider with itself. The cost grows with the square of the collider count.
+	/// </summary>
+	private void Start()
+	{
+		Collider2D[] componentsInChildren = base.GetComponentsInChildren<Collider2D>();
+		for (int i = 0; i < componentsInChildren.Length; i++)
+		{
+			Collider2D col = componentsInChildren[i];
+			Collider2D[] array = componentsInChildren;
+			for (int j = 0; j < array.Length; j++)
+			{
+				Collider2D col2 = array[j];
+				UnityEngine.Physics2D.IgnoreCollision(col, col2);
+			}
+		}
+	}
+}
