@@ -33,7 +33,7 @@ public class CharacterParams : MonoBehaviour
         health *= 2;
     }
 
-    public void Damage(int damage, Nickname damager)
+    public void Damage(int damage, Nickname damager = null)
     {
         lastDamager = damager;
         health -= damage;
@@ -55,7 +55,11 @@ public class CharacterParams : MonoBehaviour
                 // The saved Kills total goes up on every kill by anyone, not only the local
                 // player.
                 PlayerPrefs.SetInt("Kills", PlayerPrefs.GetInt("Kills") + 1);
-                damager.kills++;
+                // A hazard or an ownerless bullet has no damager to credit.
+                if (damager != null)
+                {
+                    damager.kills++;
+                }
             }
         }
 

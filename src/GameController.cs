@@ -1,4 +1,3 @@
-using Firebase.Database;
 using SmartLocalization;
 using System;
 using System.Collections;

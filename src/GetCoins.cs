@@ -1,4 +1,4 @@
-using garlavio.ad;
+using cdi.ad;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -59,7 +59,7 @@ public class MPLeaderboard : MonoBehaviour {
 	}
 
 	public void MultMoney() {
-		garlavio.ad.AdsMaster.ShowReward(success => {
+		cdi.ad.AdsMaster.ShowReward(success => {
 			if (success) {
 
 				// Removes the single payout then adds double, so 3 kills end at 30 net.

@@ -27,7 +27,7 @@ public class MPMainMenu : UnityEngine.MonoBehaviour, IPunCallbacks {
         // A failure to show the ad banner is swallowed so that it never blocks matchmaking.
         try
         {
-            garlavio.ad.AdsMaster.ShowBanner(null);
+            cdi.ad.AdsMaster.ShowBanner(null);
         }
         catch(System.Exception)
         {

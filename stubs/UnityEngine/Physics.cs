@@ -1,0 +1,268 @@
+// Stand-in for Unity's 2D physics: plain and deterministic. Bodies integrate forces and gravity in fixed
+// steps; colliders are circles and axis-aligned boxes in world space; overlaps that begin send
+// OnTriggerEnter2D / OnCollisionEnter2D; dynamic bodies are pushed out of static solid colliders.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum ForceMode2D { Force, Impulse }
+
+	public class Rigidbody2D : Component
+	{
+		public Vector2 velocity;
+		public float angularVelocity;
+		public float mass = 1;
+		public float gravityScale = 1;
+		public bool isKinematic;
+		public bool simulated = true;
+		internal Vector2 force;
+		internal float torque;
+		internal Vector2? movePosition;
+		internal float? moveRotation;
+
+		public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
+		public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0, 0, value); } }
+		public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
+		public void AddForce(Vector2 f, ForceMode2D mode)
+		{
+			if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
+		}
+		public void AddTorque(float t) => torque += t;
+		public void MovePosition(Vector2 p) => movePosition = p;
+		public void MoveRotation(float angle) => moveRotation = angle;
+	}
+
+	public class Collider2D : Behaviour
+	{
+		public bool isTrigger;
+		public Vector2 offset;
+		public Rigidbody2D attachedRigidbody
+		{
+			get { for (Transform t = transform; t != null; t = t.parent) { var rb = t.GetComponent<Rigidbody2D>(); if (rb != null) return rb; } return null; }
+		}
+		internal Vector2 Center => transform.TransformPoint(offset);
+		internal virtual Vector2 Extents => Vector2.zero;
+		internal virtual float Radius => -1;
+		internal bool Solid => enabled && !destroyed && go.activeInHierarchy;
+	}
+
+	public class CircleCollider2D : Collider2D
+	{
+		public float radius = 0.5f;
+		internal override float Radius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)); } }
+		internal override Vector2 Extents => new Vector2(Radius, Radius);
+	}
+
+	public class BoxCollider2D : Collider2D
+	{
+		public Vector2 size = Vector2.one;
+		internal override Vector2 Extents { get { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
+	}
+
+	public struct ContactPoint2D
+	{
+		public Vector2 point;
+		public Vector2 normal;
+	}
+
+	public class Collision2D
+	{
+		public Collider2D collider { get; internal set; }
+		public Rigidbody2D rigidbody { get; internal set; }
+		public GameObject gameObject => collider.gameObject;
+		public Transform transform => collider.transform;
+		public ContactPoint2D[] contacts { get; internal set; }
+		public Vector2 relativeVelocity { get; internal set; }
+	}
+
+	public struct RaycastHit2D
+	{
+		public Collider2D collider;
+		public Vector2 point;
+		public float distance;
+		public Transform transform => collider == null ? null : collider.transform;
+	}
+
+	public static class Physics2D
+	{
+		public const float Gravity = -9.81f;
+		static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
+		static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
+		internal static void Reset() { ignored.Clear(); touching.Clear(); }
+		internal static void Purge()
+		{
+			ignored.RemoveWhere(p => p.Item1.destroyed || p.Item2.destroyed);
+			touching.RemoveWhere(p => p.Item1.destroyed || p.Item2.destroyed);
+		}
+
+		public static void IgnoreCollision(Collider2D a, Collider2D b) { if (a != null && b != null) { ignored.Add((a, b)); ignored.Add((b, a)); } }
+
+		static List<T> All<T>() where T : Component
+		{
+			var list = new List<T>();
+			foreach (var go in Host.Objects)
+				if (go.activeInHierarchy) foreach (var c in go.components) if (c is T t) list.Add(t);
+			return list;
+		}
+
+		static Vector2 Penetration(Collider2D a, Collider2D b)
+		{
+			Vector2 ca = a.Center, cb = b.Center;
+			if (a.Radius >= 0 && b.Radius >= 0)
+			{
+				Vector2 d = ca - cb;
+				float dist = d.magnitude, depth = a.Radius + b.Radius - dist;
+				if (depth <= 0) return Vector2.zero;
+				return (dist > 1e-5f ? d / dist : Vector2.up) * depth;
+			}
+			Vector2 ea = a.Extents, eb = b.Extents;
+			float dx = ca.x - cb.x, dy = ca.y - cb.y;
+			float ox = ea.x + eb.x - Math.Abs(dx), oy = ea.y + eb.y - Math.Abs(dy);
+			if (ox <= 0 || oy <= 0) return Vector2.zero;
+			return ox < oy ? new Vector2(dx < 0 ? -ox : ox, 0) : new Vector2(0, dy < 0 ? -oy : oy);
+		}
+
+		internal static void Step(float dt)
+		{
+			foreach (var rb in All<Rigidbody2D>())
+			{
+				if (!rb.simulated) { rb.force = Vector2.zero; rb.torque = 0; continue; }
+				if (rb.movePosition.HasValue) { rb.position = rb.movePosition.Value; rb.movePosition = null; }
+				if (rb.moveRotation.HasValue) { rb.rotation = rb.moveRotation.Value; rb.moveRotation = null; }
+				if (!rb.isKinematic)
+				{
+					rb.velocity += (rb.force / rb.mass + new Vector2(0, Gravity * rb.gravityScale)) * dt;
+					rb.angularVelocity += rb.torque / rb.mass * dt;
+					rb.position = rb.position + rb.velocity * dt;
+					if (rb.angularVelocity != 0) rb.rotation = rb.rotation + rb.angularVelocity * dt;
+				}
+				rb.force = Vector2.zero;
+				rb.torque = 0;
+			}
+			var cols = All<Collider2D>().FindAll(c => c.enabled);
+			var now = new HashSet<(Collider2D, Collider2D)>();
+			var enters = new List<(Collider2D, Collider2D, Vector2)>();
+			for (int i = 0; i < cols.Count; i++)
+				for (int j = i + 1; j < cols.Count; j++)
+				{
+					Collider2D a = cols[i], b = cols[j];
+					Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
+					if (ra != null && ra == rbb) continue;
+					bool aDyn = ra != null && ra.simulated, bDyn = rbb != null && rbb.simulated;
+					if (!aDyn && !bDyn || ignored.Contains((a, b))) continue;
+					Vector2 pen = Penetration(a, b);
+					if (pen == Vector2.zero) continue;
+					now.Add((a, b));
+					if (!touching.Contains((a, b))) enters.Add((a, b, pen));
+					if (!a.isTrigger && !b.isTrigger)
+					{
+						if (ra == null && bDyn && !rbb.isKinematic) PushOut(rbb, -pen);
+						else if (rbb == null && aDyn && !ra.isKinematic) PushOut(ra, pen);
+					}
+				}
+			touching.Clear();
+			touching.UnionWith(now);
+			foreach (var (a, b, pen) in enters)
+			{
+				if (a.destroyed || b.destroyed) continue;
+				if (a.isTrigger || b.isTrigger)
+				{
+					Send(a, "OnTriggerEnter2D", b);
+					Send(b, "OnTriggerEnter2D", a);
+				}
+				else
+				{
+					Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
+					Vector2 va = ra == null ? Vector2.zero : ra.velocity, vb = rbb == null ? Vector2.zero : rbb.velocity;
+					Vector2 point = (a.Center + b.Center) / 2, n = pen.normalized;
+					Send(a, "OnCollisionEnter2D", Contact(b, rbb, point, n, va - vb));
+					Send(b, "OnCollisionEnter2D", Contact(a, ra, point, -n, vb - va));
+				}
+			}
+		}
+
+		static Collision2D Contact(Collider2D other, Rigidbody2D body, Vector2 point, Vector2 normal, Vector2 relative)
+			=> new Collision2D { collider = other, rigidbody = body, contacts = new[] { new ContactPoint2D { point = point, normal = normal } }, relativeVelocity = relative };
+
+		static void Send(Collider2D self, string message, object arg)
+		{
+			Host.Send(self.gameObject, message, arg);
+			Rigidbody2D rb = self.attachedRigidbody;
+			if (rb != null && rb.gameObject != self.gameObject) Host.Send(rb.gameObject, message, arg);
+		}
+
+		static void PushOut(Rigidbody2D rb, Vector2 pen)
+		{
+			rb.position = rb.position + pen;
+			Vector2 n = pen.normalized;
+			float into = Vector2.Dot(rb.velocity, n);
+			if (into < 0) rb.velocity -= n * into;
+		}
+
+		static float RayHit(Collider2D c, Vector2 o, Vector2 d, float radius)
+		{
+			Vector2 center = c.Center;
+			if (c.Radius >= 0)
+			{
+				float r = c.Radius + radius;
+				Vector2 m = o - center;
+				float b = Vector2.Dot(m, d), cc = m.sqrMagnitude - r * r;
+				if (cc <= 0) return 0;
+				float disc = b * b - cc;
+				if (b > 0 || disc < 0) return -1;
+				return -b - (float)Math.Sqrt(disc);
+			}
+			Vector2 e = c.Extents + new Vector2(radius, radius);
+			float tmin = 0, tmax = float.MaxValue;
+			float[] os = { o.x, o.y }, ds = { d.x, d.y }, cs = { center.x, center.y }, es = { e.x, e.y };
+			for (int i = 0; i < 2; i++)
+			{
+				if (Math.Abs(ds[i]) < 1e-8f) { if (Math.Abs(os[i] - cs[i]) > es[i]) return -1; continue; }
+				float t1 = (cs[i] - es[i] - os[i]) / ds[i], t2 = (cs[i] + es[i] - os[i]) / ds[i];
+				tmin = Math.Max(tmin, Math.Min(t1, t2));
+				tmax = Math.Min(tmax, Math.Max(t1, t2));
+				if (tmin > tmax) return -1;
+			}
+			return tmin;
+		}
+
+		static List<RaycastHit2D> Cast(Vector2 origin, Vector2 direction, float distance, int mask, float radius)
+		{
+			var hits = new List<RaycastHit2D>();
+			Vector2 d = direction.normalized;
+			foreach (var c in All<Collider2D>())
+			{
+				if (!c.enabled || (mask & (1 << c.gameObject.layer)) == 0) continue;
+				float t = RayHit(c, origin, d, radius);
+				if (t >= 0 && t <= distance) hits.Add(new RaycastHit2D { collider = c, point = origin + d * t, distance = t });
+			}
+			hits.Sort((x, y) => x.distance.CompareTo(y.distance));
+			return hits;
+		}
+
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = ~(1 << 2))
+		{
+			var hits = Cast(origin, direction, distance, layerMask, 0);
+			return hits.Count > 0 ? hits[0] : new RaycastHit2D();
+		}
+
+		public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity)
+			=> Cast(origin, direction, distance, ~0, radius).ToArray();
+
+		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
+		{
+			var list = new List<Collider2D>();
+			foreach (var c in All<Collider2D>())
+			{
+				if (!c.enabled) continue;
+				Vector2 center = c.Center, e = c.Extents;
+				Vector2 nearest = c.Radius >= 0 ? center + (point - center).normalized * Math.Min(c.Radius, (point - center).magnitude)
+					: new Vector2(Mathf.Clamp(point.x, center.x - e.x, center.x + e.x), Mathf.Clamp(point.y, center.y - e.y, center.y + e.y));
+				if ((nearest - point).magnitude <= radius) list.Add(c);
+			}
+			return list.ToArray();
+		}
+	}
+}
