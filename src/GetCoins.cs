@@ -37,7 +37,7 @@ public class GetCoins : MonoBehaviour
 	/// <summary>
 	/// Tapping a successful rewarded ad adds 300 coins.
 	/// </summary>
-	private void GetVideo()
+	public void GetVideo()
 	{
 		UIShop.instance.UpdateUI();
 		AdsMaster.ShowReward(delegate(bool success)

@@ -42,6 +42,7 @@ namespace UnityEngine
 		/// <summary>Starts a fresh engine: no objects, scenes, prefabs; prefs kept in the given file.</summary>
 		public static void Reset(string prefsFile)
 		{
+			foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
 			scenes.Clear(); prefabs.Clear(); nextFrame.Clear(); Log.Clear(); keysDown.Clear(); pendingKeys.Clear(); axes.Clear();
 			building = prefabMode = false; pendingScene = null; ActiveScene = string.Empty; QuitRequested = false;

@@ -107,17 +107,24 @@ namespace UnityEngine
 			return list;
 		}
 
-		static Vector2 Penetration(Collider2D a, Collider2D b)
+		struct Shape
 		{
-			Vector2 ca = a.Center, cb = b.Center;
-			if (a.Radius >= 0 && b.Radius >= 0)
+			public Vector2 center, extents;
+			public float radius;
+			public Shape(Collider2D c) { center = c.Center; extents = c.Extents; radius = c.Radius; }
+		}
+
+		static Vector2 Penetration(Shape a, Shape b)
+		{
+			Vector2 ca = a.center, cb = b.center;
+			if (a.radius >= 0 && b.radius >= 0)
 			{
 				Vector2 d = ca - cb;
-				float dist = d.magnitude, depth = a.Radius + b.Radius - dist;
+				float dist = d.magnitude, depth = a.radius + b.radius - dist;
 				if (depth <= 0) return Vector2.zero;
 				return (dist > 1e-5f ? d / dist : Vector2.up) * depth;
 			}
-			Vector2 ea = a.Extents, eb = b.Extents;
+			Vector2 ea = a.extents, eb = b.extents;
 			float dx = ca.x - cb.x, dy = ca.y - cb.y;
 			float ox = ea.x + eb.x - Math.Abs(dx), oy = ea.y + eb.y - Math.Abs(dy);
 			if (ox <= 0 || oy <= 0) return Vector2.zero;
@@ -142,18 +149,26 @@ namespace UnityEngine
 				rb.torque = 0;
 			}
 			var cols = All<Collider2D>().FindAll(c => c.enabled);
+			int n = cols.Count;
+			var bodies = new Rigidbody2D[n];
+			var shapes = new Shape[n];
+			for (int i = 0; i < n; i++)
+			{
+				bodies[i] = cols[i].attachedRigidbody;
+				shapes[i] = new Shape(cols[i]);
+			}
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			var enters = new List<(Collider2D, Collider2D, Vector2)>();
-			for (int i = 0; i < cols.Count; i++)
-				for (int j = i + 1; j < cols.Count; j++)
+			for (int i = 0; i < n; i++)
+				for (int j = i + 1; j < n; j++)
 				{
 					Collider2D a = cols[i], b = cols[j];
-					Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
-					if (ra != null && ra == rbb) continue;
+					Rigidbody2D ra = bodies[i], rbb = bodies[j];
+					if (ra != null && ra == (object)rbb) continue;
 					bool aDyn = ra != null && ra.simulated, bDyn = rbb != null && rbb.simulated;
-					if (!aDyn && !bDyn || ignored.Contains((a, b))) continue;
-					Vector2 pen = Penetration(a, b);
-					if (pen == Vector2.zero) continue;
+					if (!aDyn && !bDyn) continue;
+					Vector2 pen = Penetration(shapes[i], shapes[j]);
+					if (pen.x == 0 && pen.y == 0 || ignored.Contains((a, b))) continue;
 					now.Add((a, b));
 					if (!touching.Contains((a, b))) enters.Add((a, b, pen));
 					if (!a.isTrigger && !b.isTrigger)
@@ -176,9 +191,9 @@ namespace UnityEngine
 				{
 					Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
 					Vector2 va = ra == null ? Vector2.zero : ra.velocity, vb = rbb == null ? Vector2.zero : rbb.velocity;
-					Vector2 point = (a.Center + b.Center) / 2, n = pen.normalized;
-					Send(a, "OnCollisionEnter2D", Contact(b, rbb, point, n, va - vb));
-					Send(b, "OnCollisionEnter2D", Contact(a, ra, point, -n, vb - va));
+					Vector2 point = (a.Center + b.Center) / 2, normal = pen.normalized;
+					Send(a, "OnCollisionEnter2D", Contact(b, rbb, point, normal, va - vb));
+					Send(b, "OnCollisionEnter2D", Contact(a, ra, point, -normal, vb - va));
 				}
 			}
 		}
