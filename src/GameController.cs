@@ -179,7 +179,8 @@ public class GameController : MonoBehaviour
 
     public void UpdateStats()
     {
-
+        roundsText.text = PlayerPrefs.GetInt("Rounds") + string.Empty;
+        moneyText.text = PlayerPrefs.GetInt("Money") + string.Empty;
     }
 
     // Update is called once per frame

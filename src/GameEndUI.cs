@@ -98,6 +98,7 @@ public class GameEndUI : MonoBehaviour
     public void MultMoney()
     {
         cdi.ad.AdsMasterSettingLoader.Instance.GameOver();
+        cdi.ad.AdsMaster.ShowReward(adsCallback);
     }
     
     public void LoadNextLevel()

@@ -56,7 +56,7 @@ public class MPRocketLauncher : Weapon {
         GameObject obj = PoolManager.SpawnObject((GameObject)Resources.Load("Weapons/Rocket"));
 
         obj.transform.position = shootingPos.position;
-        obj.GetComponent<Bullet>().owner = owner.GetComponent<Nickname>();
+        obj.GetComponent<MPRocket>().owner = owner.GetComponent<Nickname>();
 
         Rigidbody2D rb = obj.GetComponent<Rigidbody2D>();
         // Without this the rocket would collide with the launcher at the muzzle.

@@ -21,11 +21,11 @@ public class SettingsEditor : MonoBehaviour
     {
         if (effectToogle.isOn)
         {
-            PlayerPrefs.SetInt("Effects", 1);
+            PlayerPrefs.SetInt("Effects", 0);
         }
         else
         {
-            PlayerPrefs.SetInt("Effects", 0);
+            PlayerPrefs.SetInt("Effects", 1);
         }
     }
 
