@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts the program afresh (the engine is static) with its own prefs file.</summary>
+public abstract class Play : IDisposable
+{
+	protected readonly string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+
+	protected Play()
+	{
+		Host.Echo = false;
+		Game.Start(prefs);
+	}
+
+	public void Dispose() => File.Delete(prefs);
+
+	/// <summary>Runs typed commands; fails on any answer (an unknown name, a button not interactable).</summary>
+	protected static void Do(params string[] commands)
+	{
+		foreach (var c in commands) Assert.Equal(string.Empty, Game.Command(c));
+	}
+
+	/// <summary>Past the first start: the nickname confirmed, the menu shown.</summary>
+	protected static void ToMenu() => Do("wait 1", "click ConfirmNicknameButton", "wait 3");
+
+	protected static GameObject Obj(string name) => Host.Objects.First(g => g.name == name);
+	protected static T Find<T>(string name) => Obj(name).GetComponent<T>();
+	protected static bool Logged(string text) => Host.Log.Any(l => l.Contains(text));
+	protected static GameObject Player => GameController.instance.player;
+	protected static CharacterParts Parts(GameObject fighter) => fighter.GetComponent<CharacterParts>();
+
+	/// <summary>Puts a fighter's head where a zone is, as walking into it would, and runs a frame.</summary>
+	protected static void Enter(GameObject fighter, string zone)
+	{
+		Parts(fighter).head.position = Obj(zone).transform.position;
+		Host.Frame();
+	}
+
+	/// <summary>A single-player round started through the start zone, past the 3-2-1-GO.</summary>
+	protected static void StartRound()
+	{
+		ToMenu();
+		Enter(Player, "StartZone");
+		Do("wait 3");
+	}
+
+	protected void Restart() => Game.Start(prefs);
+}
