@@ -184,7 +184,7 @@ public static class Prefabs
 			return level;
 		}
 		Weapon<Automatic>("Gun", root.transform, -8);
-		Weapon<MPRocketLauncher>("RocketLauncher", root.transform, 17);
+		Weapon<MPRocketLauncher>("RocketLauncher", root.transform, -24);
 		var turret = Obj("Turret", root.transform).At(0, 12);
 		turret.AddComponent<BoxCollider2D>();
 		turret.AddComponent<Turret>().Set("shootingPos", Obj("Muzzle", turret.transform).At(0, -1).transform).Set("shootSpeed", 3f).Set("bulletSpeed", 2000f);

@@ -63,7 +63,7 @@ public static class Game
 			{
 				if (!Enum.TryParse(rest, true, out KeyCode key) || key == KeyCode.None) return "unknown key " + rest;
 				Host.PressKey(key);
-				Host.Frame();
+				do Host.Frame(); while (Host.KeysPending);
 				return string.Empty;
 			}
 			case "type":

@@ -79,7 +79,7 @@ public class MenuJobs : Play
 		Assert.False(Parts(Player).head.transform.Find("Mask0").gameObject.activeSelf);
 		Do("click CloseWardrobeButton");
 		Assert.False(GameCamera.instance.moveToPos);
-		Enter(Player, "WardrobeDoor");
+		Enter(Parts(Player).head, "WardrobeDoor");
 		Assert.True(GameCamera.instance.moveToPos);
 	}
 

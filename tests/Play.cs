@@ -34,18 +34,18 @@ public abstract class Play : IDisposable
 	protected static GameObject Player => GameController.instance.player;
 	protected static CharacterParts Parts(GameObject fighter) => fighter.GetComponent<CharacterParts>();
 
-	/// <summary>Puts a fighter's head where a zone is, as walking into it would, and runs a frame.</summary>
-	protected static void Enter(GameObject fighter, string zone)
+	/// <summary>Puts a fighter's part where a zone is, as walking into it would, and runs a frame.</summary>
+	protected static void Enter(Rigidbody2D part, string zone)
 	{
-		Parts(fighter).head.position = Obj(zone).transform.position;
-		Host.Frame();
+		part.position = Obj(zone).transform.position;
+		Host.Run(0.05f);
 	}
 
 	/// <summary>A single-player round started through the start zone, past the 3-2-1-GO.</summary>
 	protected static void StartRound()
 	{
 		ToMenu();
-		Enter(Player, "StartZone");
+		Enter(Parts(Player).head, "StartZone");
 		Do("wait 3");
 	}
 
