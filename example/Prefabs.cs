@@ -165,15 +165,13 @@ public static class Prefabs
 			Trigger("WardrobeDoor", root.transform, -22, -6, 4, 6).AddComponent<GarderobeTrigger>().Set("triggerMask", (LayerMask)(1 << Fighters));
 			return level;
 		}
-		Trigger("Spikes", root.transform, 0, -8.5f, 4, 1).AddComponent<KillerTrigger>().Set("triggerMask", (LayerMask)(1 << Fighters));
-		Trigger("Saw", root.transform, 27, -6, 2, 2).AddComponent<KillerTrigger>().Set("triggerMask", (LayerMask)(1 << Fighters)).Set("killer", false);
 		var crate = Obj("Crate", root.transform, typeof(SpriteRenderer), typeof(Explodable)).At(-27, -7.5f);
 		crate.layer = Ground;
 		crate.AddComponent<BoxCollider2D>().size = new Vector2(3, 3);
 		var bush = Obj("Bush", root.transform, typeof(SpriteRenderer)).At(10, -8);
 		bush.AddComponent<BoxCollider2D>().isTrigger = true;
 		bush.AddComponent<Bush>().Set("spriteRenderer", bush.GetComponent<SpriteRenderer>()).Set("bushes", new List<Sprite> { new Sprite { name = "Bush0" }, new Sprite { name = "Bush1" } });
-		Obj("Laser", root.transform, typeof(Laser)).At(-30, 10);
+		Obj("Laser", root.transform, typeof(Laser)).At(-29, 10);
 		if (mp)
 		{
 			Weapon<MPAutomatic>("MPGun", root.transform, -8);
@@ -183,6 +181,8 @@ public static class Prefabs
 			Trigger("MPSpikes", root.transform, 0, -8.5f, 4, 1).AddComponent<MPKillerTrigger>().Set("triggerMask", (LayerMask)(1 << Fighters));
 			return level;
 		}
+		Trigger("Spikes", root.transform, 0, -8.5f, 4, 1).AddComponent<KillerTrigger>().Set("triggerMask", (LayerMask)(1 << Fighters));
+		Trigger("Saw", root.transform, 27, -6, 2, 2).AddComponent<KillerTrigger>().Set("triggerMask", (LayerMask)(1 << Fighters)).Set("killer", false);
 		Weapon<Automatic>("Gun", root.transform, -8);
 		Weapon<MPRocketLauncher>("RocketLauncher", root.transform, -24);
 		var turret = Obj("Turret", root.transform).At(0, 12);

@@ -184,14 +184,19 @@ namespace UnityEngine
 				if (!mb.destroyed && mb.started && mb.enabled && mb.go.activeInHierarchy) Call(mb, message);
 		}
 
+		/// <summary>Start for every woken behaviour that has not had it, including those made by another's Start.</summary>
 		static void Starts()
 		{
-			foreach (var mb in behaviours.ToArray())
-				if (!mb.destroyed && mb.awoken && !mb.started && mb.enabled && mb.go.activeInHierarchy)
-				{
-					mb.started = true;
-					Call(mb, "Start");
-				}
+			for (bool any = true; any;)
+			{
+				any = false;
+				foreach (var mb in behaviours.ToArray())
+					if (!mb.destroyed && mb.awoken && !mb.started && mb.enabled && mb.go.activeInHierarchy)
+					{
+						mb.started = any = true;
+						Call(mb, "Start");
+					}
+			}
 		}
 
 		// ---------- coroutines and invokes ----------

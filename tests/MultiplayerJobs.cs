@@ -1,0 +1,108 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MultiplayerJobs : Play
+{
+	static void ToLobby()
+	{
+		ToMenu();
+		Do("click StartButton", "wait 3");
+		Assert.Equal("MPLobby", Host.ActiveScene);
+	}
+
+	[Fact]
+	public void QuickMatch_CreatesARoomCountsDownAndFallsBackToSinglePlayerWhenAlone()
+	{
+		ToLobby();
+		Assert.True(PhotonNetwork.inRoom);
+		Assert.StartsWith("Room", PhotonNetwork.room.Name);
+		Assert.True(PhotonNetwork.isMasterClient);
+		Assert.StartsWith("WAITING PLAYERS \n1", Find<Text>("WaitingPlayers").text);
+		Do("wait 16");
+		Assert.Equal("MainMenu_2", Host.ActiveScene);
+		Assert.False(PhotonNetwork.inRoom);
+		Assert.Equal(0, PlayerPrefs.GetInt("AutoStartSingle"));
+		Do("wait 3");
+		Assert.Equal(GameController.GameState.InGame, GameController.instance.currentState);
+	}
+
+	[Fact]
+	public void CreateANamedRoom()
+	{
+		ToMenu();
+		Do("click StartButton");
+		while (Host.ActiveScene != "MPMenu") Host.Frame();
+		Do("type RoomName Arena", "click CreateButton", "wait 1");
+		Assert.Equal("Arena", PhotonNetwork.room.Name);
+		Assert.Equal("MPLobby", Host.ActiveScene);
+	}
+
+	[Fact]
+	public void MultiplayerMatch_SpawnsReadiesScoresKillsPaysAndMovesOn()
+	{
+		ToLobby();
+		Do("key L", "wait 3");
+		Assert.Equal("MPLevel_1", Host.ActiveScene);
+		var fighters = GameObject.FindGameObjectsWithTag("Player");
+		Assert.Equal(4, fighters.Length);
+		Do("wait 1.5");
+		var spawns = MPGame.instance.currentLevel.spawnPoints;
+		foreach (var f in fighters)
+		{
+			var view = f.GetComponent<PhotonView>();
+			int id = f.name.StartsWith("MPBot") ? (int)view.instantiationData[0] : view.ownerId;
+			Assert.True(Vector3.Distance(f.transform.position, spawns[id - 1].position) < 1);
+		}
+		Do("wait 1");
+		Assert.Equal(MPGame.GameState.InGame, MPGame.instance.gameState);
+		Enter(Parts(MPGame.instance.player).rightHandLower, "MPGunPickup");
+		var gun = Find<MPAutomatic>("MPGun");
+		Assert.Same(MPGame.instance.player.GetComponent<PhotonView>(), gun.owner);
+		var bot = fighters.First(f => f.name.StartsWith("MPBot")).GetComponent<MPCharacterParams>();
+		bot.health = 5;
+		gun.Shoot();
+		var bullet = Host.Objects.Last(g => g.GetComponent<MPBullet>() != null);
+		bullet.GetComponent<Rigidbody2D>().position = Parts(bot.gameObject).head.position;
+		Host.Run(0.05f);
+		Assert.True(bot.isDeath);
+		Assert.Equal(1, PhotonNetwork.player.GetScore());
+		Assert.Equal(Color.yellow, Find<Text>("LeaderboardText(Clone)").color);
+		Assert.Equal("5", Find<Text>("MPMoney").text);
+		Assert.Equal(305, PlayerPrefs.GetInt("Money"));
+		MPGame.instance.GetComponent<MPLeaderboard>().UpdateLeaderboard();
+		Assert.Equal(305, PlayerPrefs.GetInt("Money"));
+		Do("click MPDoubleCoinsButton");
+		Assert.Equal("10", Find<Text>("MPMoney").text);
+		Assert.Equal(310, PlayerPrefs.GetInt("Money"));
+		var first = MPGame.instance;
+		Do("key L", "wait 4");
+		Assert.NotSame(first, MPGame.instance);
+		Assert.Equal(1, PlayerPrefs.GetInt("Rounds"));
+		PhotonNetwork.Disconnect();
+		Do("wait 2");
+		Assert.Equal("MainMenu_2", Host.ActiveScene);
+	}
+
+	[Fact]
+	public void QuitOnEscape_InTheLobby()
+	{
+		ToLobby();
+		Do("key Escape");
+		Assert.True(Host.QuitRequested);
+	}
+
+	[Fact]
+	public void ConnectionStatusOverlayAndPlayersCount()
+	{
+		ToMenu();
+		Do("click StartButton");
+		while (Host.ActiveScene != "MPMenu") Host.Frame();
+		Host.Frame();
+		Assert.StartsWith("Connecting", GUILayout.labels[0]);
+		Assert.StartsWith("Status: ", GUILayout.labels[1]);
+		Do("wait 3");
+		Assert.Equal("Players: 1", Find<Text>("PlayersCount").text);
+	}
+}
