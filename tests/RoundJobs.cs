@@ -37,6 +37,7 @@ public class RoundJobs : Play
 		Assert.Equal(GameController.GameState.Starting, GameController.instance.currentState);
 		Assert.Equal("MenuLevel(Clone)", LevelChanger.instance.currentLevel.name);
 		Assert.Equal("1", Find<Text>("RoundsText").text);
+		Assert.Equal(PlayerPrefs.GetInt("Money").ToString(), Find<Text>("MoneyText").text);
 	}
 
 	[Fact]

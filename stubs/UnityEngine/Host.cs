@@ -295,15 +295,7 @@ namespace UnityEngine
 			copy.transform.localPosition = source.transform.position;
 			copy.transform.localRotation = source.transform.rotation;
 			beforeWake?.Invoke(copy);
-			if (copy.live && !building && copy.activeInHierarchy)
-			{
-				var all = new List<GameObject>();
-				Hierarchy(copy, all);
-				foreach (var g in all)
-					if (g.activeInHierarchy)
-						foreach (var c in g.components.ToArray())
-							if (c is MonoBehaviour mb) Wake(mb);
-			}
+			if (copy.live && !building && copy.activeInHierarchy) WakeTree(copy);
 			return original is Component oc ? (Object)map[oc] : copy;
 		}
 
@@ -447,15 +439,18 @@ namespace UnityEngine
 			try { scenes[name](); }
 			finally { building = false; }
 			foreach (var go in objects.GetRange(first, objects.Count - first))
-				if (!go.destroyed && go.transform.parentValue == null && go.activeInHierarchy)
-				{
-					var all = new List<GameObject>();
-					Hierarchy(go, all);
-					foreach (var g in all)
-						if (g.activeInHierarchy)
-							foreach (var c in g.components.ToArray())
-								if (c is MonoBehaviour mb) Wake(mb);
-				}
+				if (!go.destroyed && go.transform.parentValue == null && go.activeInHierarchy) WakeTree(go);
+		}
+
+		/// <summary>Awake and OnEnable for every behaviour on the active objects of a new hierarchy.</summary>
+		static void WakeTree(GameObject root)
+		{
+			var all = new List<GameObject>();
+			Hierarchy(root, all);
+			foreach (var g in all)
+				if (g.activeInHierarchy)
+					foreach (var c in g.components.ToArray())
+						if (c is MonoBehaviour mb) Wake(mb);
 		}
 
 		// ---------- frames ----------
