@@ -329,7 +329,7 @@ namespace UnityEngine
 
 		static bool Serialized(FieldInfo f, bool engineType)
 		{
-			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
 			Type d = f.DeclaringType;
 			if (d == typeof(Object) || d == typeof(Component) || d == typeof(Behaviour) || d == typeof(MonoBehaviour)) return false;
 			if (engineType) return true;
