@@ -83,18 +83,10 @@ public static class Scenes
 
 		var mainMenuUI = Panel("MainMenuUI", canvas, false);
 		var m = mainMenuUI.transform;
-		Button("StartButton", m, null).gameObject.AddComponent<StartGameButton>();
-		var startButton = m.Find("StartButton").GetComponent<Button>();
-		startButton.onClick.AddListener(() => startButton.GetComponent<StartGameButton>().OnClickButton());
-		var settingsButton = Button("SettingsButton", m, null);
-		settingsButton.onClick.AddListener(() => settingsButton.gameObject.GetComponent<OpenSettings>().OnClick());
-		settingsButton.gameObject.AddComponent<OpenSettings>();
-		var achievements = Button("AchievementsButton", m, null);
-		achievements.gameObject.AddComponent<AchivementTrigger>();
-		achievements.onClick.AddListener(() => achievements.GetComponent<AchivementTrigger>().OnClick());
-		var leaderboard = Button("LeaderboardButton", m, null);
-		leaderboard.gameObject.AddComponent<LeaderboardTrigger>();
-		leaderboard.onClick.AddListener(() => leaderboard.GetComponent<LeaderboardTrigger>().OnClick());
+		Button<StartGameButton>("StartButton", m, b => b.OnClickButton());
+		Button<OpenSettings>("SettingsButton", m, b => b.OnClick());
+		Button<AchivementTrigger>("AchievementsButton", m, b => b.OnClick());
+		Button<LeaderboardTrigger>("LeaderboardButton", m, b => b.OnClick());
 		var roundsText = Label("RoundsText", m);
 		var moneyText = Label("MoneyText", m);
 		Obj("MoneyLabel", m, typeof(Text), typeof(MoneyLabelUpdater));
@@ -134,12 +126,8 @@ public static class Scenes
 		Button("NextPants", w, () => garderobe.NextPants());
 		Button("PrevPants", w, () => garderobe.PrevPants());
 		Button("RandomButton", w, () => garderobe.Randomize());
-		var back = Button("CloseWardrobeButton", w, null);
-		back.gameObject.AddComponent<BackToMainMenu>();
-		back.onClick.AddListener(() => { wardrobe.SetActive(false); back.GetComponent<BackToMainMenu>().OnClick(); });
-		var open = Button("WardrobeButton", m, null);
-		open.gameObject.AddComponent<OpenShop>();
-		open.onClick.AddListener(() => { wardrobe.SetActive(true); open.GetComponent<OpenShop>().OnClick(); });
+		Button<BackToMainMenu>("CloseWardrobeButton", w, b => { wardrobe.SetActive(false); b.OnClick(); });
+		Button<OpenShop>("WardrobeButton", m, b => { wardrobe.SetActive(true); b.OnClick(); });
 
 		Shop(canvas);
 

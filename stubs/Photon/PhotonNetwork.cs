@@ -267,7 +267,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
 	public OwnershipOption ownershipTransfer = OwnershipOption.Fixed;
 
 	public bool isMine => ownerId == 0 ? PhotonNetwork.isMasterClient : ownerId == PhotonNetwork.player.ID;
-	public PhotonPlayer owner => PhotonPlayer.Find(ownerId);
 
 	public static PhotonView Find(int viewID)
 	{

@@ -67,7 +67,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { values[key] = value.ToString(); Save(); }
 		public static string GetString(string key) => values.TryGetValue(key, out var v) ? v : string.Empty;
 		public static void SetString(string key, string value) { values[key] = value ?? string.Empty; Save(); }
-		public static bool HasKey(string key) => values.ContainsKey(key);
 	}
 
 	public class TextAsset : Object

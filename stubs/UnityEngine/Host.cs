@@ -33,9 +33,6 @@ namespace UnityEngine
 		public static bool Echo = true;
 		public static bool QuitRequested { get; internal set; }
 		public static string ActiveScene { get; private set; } = string.Empty;
-		public static long FrameCount => frame;
-		/// <summary>Per-frame hook run after OnGUI (the physics stand-in and the network stand-in use it).</summary>
-		internal static event Action AfterFixedStep;
 		/// <summary>Actions queued for the start of the next frame (Photon's callbacks).</summary>
 		internal static readonly List<Action> nextFrame = new List<Action>();
 
@@ -477,7 +474,6 @@ namespace UnityEngine
 				inFixed = true;
 				Each("FixedUpdate");
 				Physics2D.Step(Time.fixedDeltaTime);
-				AfterFixedStep?.Invoke();
 				RunCoroutines(true);
 				inFixed = false;
 			}

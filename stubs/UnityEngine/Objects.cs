@@ -70,7 +70,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default(T); }
-		public Component GetComponent(Type type) { foreach (var c in components) if (type.IsInstanceOfType(c)) return c; return null; }
 		public Component GetComponent(string type) { foreach (var c in components) if (c.GetType().Name == type) return c; return null; }
 		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in components) if (c is T t) l.Add(t); return l.ToArray(); }
 
@@ -136,7 +135,6 @@ namespace UnityEngine
 		public void StopAllCoroutines() => Host.StopCoroutines(this, null);
 		public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, routine);
 		public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class YieldInstruction { }

@@ -44,7 +44,6 @@ namespace UnityEngine
 		internal Vector2 Center => transform.TransformPoint(offset);
 		internal virtual Vector2 Extents => Vector2.zero;
 		internal virtual float Radius => -1;
-		internal bool Solid => enabled && !destroyed && go.activeInHierarchy;
 	}
 
 	public class CircleCollider2D : Collider2D

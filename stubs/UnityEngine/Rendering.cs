@@ -143,7 +143,6 @@ namespace UnityEngine
 		/// <summary>Reads the active render target: there is no renderer, so the pixels stay clear.</summary>
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
-		public Color GetPixel(int x, int y) => pixels[y * width + x];
 
 		public byte[] EncodeToPNG()
 		{
