@@ -82,7 +82,7 @@ public class CharacterController : MonoBehaviour
                 }
                 if (retargetDelay > 10)
                 {
-                    target = null;
+                    characterWeapons.target = null;
                     retargetDelay = 0;
                 }
                 // Unit vector from head to target, then scaled by movementSpeed: at speed 100, a

@@ -174,7 +174,6 @@ public class MPGame : Photon.MonoBehaviour
             gameTimer.text = string.Format("{0}:{1:00}", (int)(30 - gameTime) / 60, (int)(30 - gameTime) % 60);
             if (gameTime >= 30)
             {
-                gameTime = 0;
                 if (PhotonNetwork.isMasterClient)
                 {
                     photonView.RPC("RPCEndLevel", PhotonTargets.AllBuffered);

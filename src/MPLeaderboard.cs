@@ -17,8 +17,10 @@ public class MPLeaderboard : MonoBehaviour {
 	public Text money;
 
 	private int awardedMoney;
+	private int levelStartScore;
 
 	void Awake() {
+		levelStartScore = PhotonNetwork.player.GetScore();
 		UpdateLeaderboard();
 	}
 
@@ -51,8 +53,8 @@ public class MPLeaderboard : MonoBehaviour {
 		}
 		leaderBoard.GetComponent<GridLayoutGroup>().SetLayoutHorizontal();
 
-		// Five coins per kill, e.g. 3 kills pay 15.
-		var moneyCurrent = PhotonNetwork.player.GetScore() * 5;
+		// Five coins per kill made in this level, e.g. 3 kills pay 15.
+		var moneyCurrent = (PhotonNetwork.player.GetScore() - levelStartScore) * 5;
 		money.text = moneyCurrent + string.Empty;
 		PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") + moneyCurrent - awardedMoney);
 		awardedMoney = moneyCurrent;
@@ -63,7 +65,7 @@ public class MPLeaderboard : MonoBehaviour {
 			if (success) {
 
 				// Removes the single payout then adds double, so 3 kills end at 30 net.
-				var moneyCurrent = PhotonNetwork.player.GetScore() * 5;
+				var moneyCurrent = (PhotonNetwork.player.GetScore() - levelStartScore) * 5;
 				PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") - moneyCurrent);
 
 				money.text = moneyCurrent * 2 + string.Empty;

@@ -67,11 +67,12 @@ public class Nickname : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Undoes Dead(), restoring the name and the colour for AI or player.
+	/// Undoes Dead(), restoring the name and the colour for AI or player; the round's kills start at 0.
 	/// </summary>
 	public void Reset()
 	{
 		textMesh.text = nickName;
+		kills = 0;
 		
 
 		if (charController.isAI)

@@ -27,10 +27,9 @@ public class Settings : MonoBehaviour
     private Button activedButton;
 
     /// <summary>
-    /// Never assigned, so it holds the default color and restoring a button sets its normal color
-    /// to that value.
+    /// The normal color a button gets back when it loses the selection: Unity's default, white.
     /// </summary>
-    private Color normalColor;
+    private Color normalColor = Color.white;
 
     /// <summary>
     /// The Game panel is chosen before listeners exist so that the settings open on it by default.

@@ -55,6 +55,7 @@ public class MenuJobs : Play
 		Do("click GraphicsTab");
 		Assert.True(Obj("GraphicsPanel").activeSelf);
 		Assert.False(Obj("GamePanel").activeSelf);
+		Assert.Equal(Color.white, Find<Button>("GameTab").colors.normalColor);
 		Do("key Escape", "wait 1");
 		Assert.Equal(0, Find<CanvasGroup>("Settings").alpha);
 		Do("click SettingsButton", "click CloseSettingsButton", "wait 1");

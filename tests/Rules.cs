@@ -65,6 +65,20 @@ public class Rules : Play
 	}
 
 	[Fact]
+	public void ARoundPaysOnlyItsOwnKills()
+	{
+		StartRound();
+		var me = Player.GetComponent<Nickname>();
+		for (int i = 0; i < 3; i++) Bot(i).Damage(999, me);
+		Do("wait 3", "click NextLevelButton", "wait 3");
+		for (int i = 0; i < 3; i++) Bot(i).Damage(999);
+		Do("wait 3");
+		Assert.True(Obj("YouWin").activeSelf);
+		Assert.Equal("5", Find<Text>("EndScore").text);
+		Assert.Equal(325, PlayerPrefs.GetInt("Money"));
+	}
+
+	[Fact]
 	public void ALostRoundNamesTheLastFighterAlive()
 	{
 		StartRound();
@@ -88,6 +102,7 @@ public class Rules : Play
 		Assert.Equal(GameController.GameState.EndLevel, GameController.instance.currentState);
 		Assert.True(Obj("Draw").activeSelf);
 		Assert.False(Logged("Social.ReportProgress " + GPGSIds.achievement_georgia_jogger));
+		Assert.False(Logged("NullReferenceException"));
 	}
 
 	[Fact]
@@ -212,6 +227,20 @@ public class Rules : Play
 		PhotonNetwork.LeaveRoom();
 		bots[1].Damage(50, 1);
 		Assert.Equal(200, bots[1].health);
+	}
+
+	[Fact]
+	public void MPLeaderboard_ALevelPaysOnlyTheKillsMadeInIt()
+	{
+		ToMenu();
+		Do("click StartButton", "wait 3", "key L", "wait 8");
+		PhotonNetwork.player.SetScore(3);
+		MPGame.instance.GetComponent<MPLeaderboard>().UpdateLeaderboard();
+		Assert.Equal(315, PlayerPrefs.GetInt("Money"));
+		Do("key L", "wait 4", "click MPDoubleCoinsButton");
+		MPGame.instance.GetComponent<MPLeaderboard>().UpdateLeaderboard();
+		Assert.Equal("0", Find<Text>("MPMoney").text);
+		Assert.Equal(315, PlayerPrefs.GetInt("Money"));
 	}
 
 	[Fact]
