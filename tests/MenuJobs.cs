@@ -58,7 +58,7 @@ public class MenuJobs : Play
 		Assert.Equal(Color.white, Find<Button>("GameTab").colors.normalColor);
 		Do("key Escape", "wait 1");
 		Assert.Equal(0, Find<CanvasGroup>("Settings").alpha);
-		Do("click SettingsButton", "click CloseSettingsButton", "wait 1");
+		Do("click SettingsButton", "wait 1", "click CloseSettingsButton", "wait 1");
 		Assert.Equal(0, Find<CanvasGroup>("Settings").alpha);
 		Assert.True(Find<Toggle>("EffectsToggle").isOn);
 		Do("toggle EffectsToggle");

@@ -83,6 +83,10 @@ public class MultiplayerJobs : Play
 		PhotonNetwork.Disconnect();
 		Do("wait 2");
 		Assert.Equal("MainMenu_2", Host.ActiveScene);
+		Do("wait 2", "click StartButton", "wait 3", "key L", "wait 3");
+		Assert.Equal(1, PhotonNetwork.player.ID);
+		Assert.True(Vector3.Distance(MPGame.instance.player.transform.position, MPGame.instance.currentLevel.spawnPoints[0].position) < 1);
+		Assert.False(Logged("Exception"));
 	}
 
 	[Fact]

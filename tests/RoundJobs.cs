@@ -30,6 +30,7 @@ public class RoundJobs : Play
 		Assert.Equal(1, PlayerPrefs.GetInt("Rounds"));
 		Assert.True(Logged("Social.ReportProgress CgkIi5iblcAWEAIQAQ"));
 		Assert.True(Logged("Social.ReportScore CgkIi5iblcAWEAIQCg"));
+		Assert.Equal("PauseButton is not interactable", Game.Command("click PauseButton"));
 		Do("click NextLevelButton", "wait 3");
 		Assert.Equal(GameController.GameState.InGame, GameController.instance.currentState);
 		Assert.Equal("Arena_2(Clone)", LevelChanger.instance.currentLevel.name);
@@ -136,7 +137,7 @@ public class RoundJobs : Play
 	{
 		StartRound();
 		GameController.instance.EndLevel();
-		Do("wait 3");
+		Do("wait 4");
 		Assert.Equal("5", Find<Text>("EndScore").text);
 		Do("click DoubleCoinsButton");
 		Assert.Equal("10", Find<Text>("EndScore").text);

@@ -70,7 +70,7 @@ public class Rules : Play
 		StartRound();
 		var me = Player.GetComponent<Nickname>();
 		for (int i = 0; i < 3; i++) Bot(i).Damage(999, me);
-		Do("wait 3", "click NextLevelButton", "wait 3");
+		Do("wait 4", "click NextLevelButton", "wait 3");
 		for (int i = 0; i < 3; i++) Bot(i).Damage(999);
 		Do("wait 3");
 		Assert.True(Obj("YouWin").activeSelf);

@@ -1,7 +1,9 @@
 // Stand-in for Photon PUN classic: Photon's cloud is a game's server and is not rebuilt. This is a plain
 // server inside the process with this one client on it: no sockets, no address. Rooms, callbacks (sent a
 // frame later, by name, to every active behaviour), networked instantiate and RPCs (run at once on this
-// client) work; OnPhotonSerializeView is not called, as there is no remote copy to feed.
+// client) work; OnPhotonSerializeView is not called, as there is no remote copy to feed. Also here:
+// ExitGames.Client.Photon.Hashtable and OperationResponse, ExitGames.Client.GUI.GizmoType, SupportLogging,
+// PunTeams with the team extensions, and the score extensions.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -9,10 +11,11 @@ using ExitGames.Client.Photon;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public enum ClientState { PeerCreated, ConnectingToMasterserver, ConnectedToMaster, Joining, Joined, Leaving, Disconnected }
-public enum DisconnectCause { DisconnectByClientTimeout, DisconnectByServerTimeout, Exception }
-public enum OwnershipOption { Fixed, Takeover, Request }
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum ClientState { PeerCreated, ConnectingToMasterserver, ConnectedToMaster, Joining, Joined, Disconnected }
+/// <summary>A connection here never fails, so no cause is ever given.</summary>
+public enum DisconnectCause { }
+public enum OwnershipOption { Fixed, Request }
+public enum PhotonTargets { All, AllBuffered }
 
 [AttributeUsage(AttributeTargets.Method)]
 public sealed class PunRPC : Attribute { }
@@ -44,7 +47,8 @@ public class Room
 	public byte MaxPlayers { get; internal set; }
 	public Hashtable CustomProperties { get; internal set; }
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
-	public int PlayerCount => players.Count;
+	/// <summary>Each room numbers its players from 1.</summary>
+	internal int lastActor;
 }
 
 public class PhotonPlayer
@@ -58,18 +62,14 @@ public class PhotonPlayer
 	public override string ToString() => "#" + ID + " '" + NickName + "'";
 }
 
-public struct PhotonMessageInfo
-{
-	public PhotonPlayer sender;
-}
+public struct PhotonMessageInfo { }
 
+/// <summary>The stream OnPhotonSerializeView is given: never made here, as there is no remote copy to feed.</summary>
 public class PhotonStream
 {
-	readonly Queue<object> data = new Queue<object>();
 	public bool isWriting { get; }
-	public PhotonStream(bool write) { isWriting = write; }
-	public void SendNext(object obj) => data.Enqueue(obj);
-	public object ReceiveNext() => data.Dequeue();
+	public void SendNext(object obj) { }
+	public object ReceiveNext() => null;
 }
 
 public interface IPunCallbacks
@@ -89,7 +89,7 @@ public interface IPunCallbacks
 public static class PhotonNetwork
 {
 	static readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
-	static int lastViewId, lastActor;
+	static int lastViewId;
 
 	public static AuthenticationValues AuthValues { get; set; }
 	public static bool autoJoinLobby { get; set; } = true;
@@ -97,7 +97,7 @@ public static class PhotonNetwork
 	public static string gameVersion { get; private set; }
 	public static ClientState connectionStateDetailed { get; private set; } = ClientState.PeerCreated;
 	public static bool connected => connectionStateDetailed == ClientState.ConnectedToMaster || connectionStateDetailed == ClientState.Joining
-		|| connectionStateDetailed == ClientState.Joined || connectionStateDetailed == ClientState.Leaving;
+		|| connectionStateDetailed == ClientState.Joined;
 	public static PhotonPlayer player { get; private set; } = new PhotonPlayer();
 	public static Room room { get; private set; }
 	public static bool inRoom => room != null && connectionStateDetailed == ClientState.Joined;
@@ -111,7 +111,7 @@ public static class PhotonNetwork
 		Host.ResetHooks += () =>
 		{
 			rooms.Clear();
-			lastViewId = lastActor = 0;
+			lastViewId = 0;
 			AuthValues = null;
 			autoJoinLobby = true;
 			automaticallySyncScene = false;
@@ -189,7 +189,7 @@ public static class PhotonNetwork
 	static void Enter(Room r, bool created)
 	{
 		connectionStateDetailed = ClientState.Joining;
-		player.ID = ++lastActor;
+		player.ID = ++r.lastActor;
 		r.players.Add(player);
 		room = r;
 		Host.nextFrame.Add(() =>
@@ -276,11 +276,9 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		return null;
 	}
 
-	/// <summary>There is no other client: All and MasterClient targets run here at once; Others reach nobody.</summary>
+	/// <summary>There is no other client: the targets the game uses (All, AllBuffered) run here at once.</summary>
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
-		if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered) return;
-		if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient) return;
 		int found = 0;
 		foreach (var c in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
 			for (Type t = c.GetType(); t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
@@ -343,12 +341,7 @@ namespace ExitGames.Client.Photon
 	{
 		public new object this[object key] { get { return TryGetValue(key, out var v) ? v : null; } set { base[key] = value; } }
 	}
-	public class OperationResponse
-	{
-		public byte OperationCode;
-		public short ReturnCode;
-		public string DebugMessage;
-	}
+	public class OperationResponse { }
 }
 
 namespace ExitGames.Client.GUI

@@ -1,5 +1,6 @@
-// Stand-in for Unity's static services: Time, Input, Debug, PlayerPrefs (kept in a file), Resources,
-// Application, Screen, Social (Google Play Games behind it: it logs what it is asked), the attributes.
+// Stand-in for Unity's static services: Time, Input and KeyCode, Debug, PlayerPrefs (kept in a file),
+// Resources and TextAsset, Application, Screen, Social (Google Play Games behind it: it logs what it is
+// asked), the attributes, and UnityEngine.SceneManagement (SceneManager, Scene).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,17 +13,17 @@ namespace UnityEngine
 		public static float deltaTime => Host.inFixed ? fixedDeltaTime : Host.deltaTime;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-		public static float unscaledTime => Host.unscaledTime;
 		public static float timeSinceLevelLoad => Host.time - Host.levelLoadTime;
 		public static float timeScale { get { return Host.timeScale; } set { Host.timeScale = Math.Max(0, value); } }
 	}
 
-	public enum KeyCode { None, Space, Escape, Return, G, L, O, A, D, W, S }
+	public enum KeyCode { None, Space, Escape, G, L, O }
 
 	public static class Input
 	{
 		public static bool GetKeyDown(KeyCode key) => Host.keysDown.Contains(key);
-		public static float GetAxis(string axisName) => Host.axes.TryGetValue(axisName, out var v) ? v : 0;
+		/// <summary>There is no keyboard or gamepad axis here: every axis is at rest.</summary>
+		public static float GetAxis(string axisName) => 0;
 	}
 
 	public static class Debug
@@ -82,7 +83,7 @@ namespace UnityEngine
 		{
 			if (Host.prefabs.TryGetValue(path, out var prefab)) return prefab;
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
-			return File.Exists(file) ? new TextAsset(File.ReadAllText(file).Replace("\r", string.Empty).TrimEnd('\n')) { name = path } : null;
+			return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = path } : null;
 		}
 	}
 

@@ -25,7 +25,6 @@ namespace UnityEngine
 		internal static float time, unscaledTime, timeScale = 1, deltaTime, levelLoadTime, fixedAccumulator;
 		internal static bool inFixed;
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), pendingKeys = new HashSet<KeyCode>();
-		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		/// <summary>Every line Debug writes, in order.</summary>
 		public static readonly List<string> Log = new List<string>();
@@ -41,7 +40,7 @@ namespace UnityEngine
 		{
 			foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
-			scenes.Clear(); prefabs.Clear(); nextFrame.Clear(); Log.Clear(); keysDown.Clear(); pendingKeys.Clear(); axes.Clear();
+			scenes.Clear(); prefabs.Clear(); nextFrame.Clear(); Log.Clear(); keysDown.Clear(); pendingKeys.Clear();
 			building = prefabMode = false; pendingScene = null; ActiveScene = string.Empty; QuitRequested = false;
 			frame = fixedStep = 0; time = unscaledTime = deltaTime = levelLoadTime = fixedAccumulator = 0; timeScale = 1;
 			Random.rng = new System.Random(1);
@@ -65,7 +64,6 @@ namespace UnityEngine
 		}
 		public static void PressKey(KeyCode key) => pendingKeys.Add(key);
 		public static bool KeysPending => pendingKeys.Count > 0;
-		public static void SetAxis(string name, float value) => axes[name] = value;
 
 		internal static List<GameObject> Live() => objects.FindAll(g => !g.destroyed);
 
@@ -119,7 +117,7 @@ namespace UnityEngine
 					else if (!now)
 					{
 						Sleep(mb);
-						StopCoroutines(mb, null);
+						StopCoroutines(mb);
 					}
 				}
 			}
@@ -211,10 +209,10 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Coroutine only)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (var c in coroutines)
-				if (c.owner == (object)owner && (only == null || c == only)) c.done = true;
+				if (c.owner == (object)owner) c.done = true;
 			coroutines.RemoveAll(c => c.done);
 		}
 

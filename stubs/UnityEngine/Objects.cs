@@ -1,5 +1,6 @@
 // Stand-in for Unity's object model (UnityEngine.Object, GameObject, Component, Behaviour, MonoBehaviour,
-// Transform): hierarchy, components, activation and messages as Unity defines them; Host runs them.
+// Transform, Coroutine and the yield instructions): hierarchy, components, activation and messages as
+// Unity defines them; Host runs them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,8 +23,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) => Host.Instantiate(original, null);
 		public static T Instantiate<T>(T original) where T : Object => (T)Host.Instantiate(original, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-			=> Host.Instantiate(original, go => { go.transform.position = position; go.transform.rotation = rotation; });
 		public static void Destroy(Object obj) => Host.Destroy(obj);
 		public static void DontDestroyOnLoad(Object obj)
 		{
@@ -108,7 +107,6 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(string type) => go.GetComponent(type);
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
@@ -132,8 +130,7 @@ namespace UnityEngine
 		internal bool awoken, started, onEnableSent;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-		public void StopAllCoroutines() => Host.StopCoroutines(this, null);
-		public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, routine);
+		public void StopAllCoroutines() => Host.StopCoroutines(this);
 		public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
 	}
 
@@ -207,7 +204,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 right => rotation * Vector3.right;
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward => rotation * Vector3.forward;
 		public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 	}
 }

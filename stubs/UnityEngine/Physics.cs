@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force, Impulse }
+	public enum ForceMode2D { Force }
 
 	public class Rigidbody2D : Component
 	{
@@ -24,10 +24,7 @@ namespace UnityEngine
 		public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
 		public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0, 0, value); } }
 		public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
-		public void AddForce(Vector2 f, ForceMode2D mode)
-		{
-			if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
-		}
+		public void AddForce(Vector2 f, ForceMode2D mode) => force += f;
 		public void AddTorque(float t) => torque += t;
 		public void MovePosition(Vector2 p) => movePosition = p;
 		public void MoveRotation(float angle) => moveRotation = angle;

@@ -1,5 +1,6 @@
-// Stand-in for Unity's visual members. Nothing is drawn: renderers, materials, animators, particles and
-// canvas groups hold the values the scripts give them. Texture2D encodes a real (blank) PNG.
+// Stand-in for Unity's visual members (Sprite, Shader, Material, Renderer, SpriteRenderer, TextMesh,
+// Animator, CanvasGroup, ParticleSystem, Gradient, Camera, textures, Gizmos, GUI, GUILayout, Halo).
+// Nothing is drawn: they hold the values the scripts give them. Texture2D encodes a real (blank) PNG.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,7 +29,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public Material material;
 		internal MaterialPropertyBlock block = new MaterialPropertyBlock();
 		public void GetPropertyBlock(MaterialPropertyBlock into)
 		{
@@ -129,7 +129,7 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 		public static RenderTexture active { get; set; }
 	}
-	public enum TextureFormat { ARGB32, RGB24 }
+	public enum TextureFormat { ARGB32 }
 	public class Texture2D : Texture
 	{
 		readonly Color[] pixels;

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) => listeners.Add(call);
-		public void RemoveListener(UnityAction call) => listeners.Remove(call);
 		public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
 	}
 
@@ -40,12 +39,10 @@ namespace UnityEngine.EventSystems
 		public Vector2 position;
 	}
 
-	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+	public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
 		public virtual void OnPointerDown(PointerEventData eventData) { }
 		public virtual void OnPointerUp(PointerEventData eventData) { }
-		public virtual void OnPointerEnter(PointerEventData eventData) { }
-		public virtual void OnPointerExit(PointerEventData eventData) { }
 	}
 }
 
@@ -61,8 +58,8 @@ namespace UnityEngine.UI
 	public class Text : Graphic { public string text = string.Empty; }
 	public class Image : Graphic
 	{
-		public Sprite sprite;
-		public float fillAmount = 1;
+		[SerializeField] private float fill = 1;
+		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 	}
 	public class RawImage : Graphic { }
 
@@ -82,10 +79,16 @@ namespace UnityEngine.UI
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-		/// <summary>A click as a pointer gives it: only an interactable, active and enabled button answers.</summary>
+		/// <summary>A click as a pointer gives it: only an interactable, active and enabled button answers, and none
+		/// under a CanvasGroup that turns interaction or raycasts off (a faded panel).</summary>
 		public bool Press()
 		{
 			if (!interactable || !isActiveAndEnabled) return false;
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				var group = t.GetComponent<CanvasGroup>();
+				if (group != null && (!group.interactable || !group.blocksRaycasts)) return false;
+			}
 			onClick.Invoke();
 			return true;
 		}
