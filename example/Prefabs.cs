@@ -9,6 +9,8 @@ public static class Prefabs
 	public static readonly Color[] FighterColors = { Color.white, new Color(0.2f, 0.6f, 1), Color.green, new Color(1, 0.5f, 0), Color.red };
 	public static GameObject Player, Player2, MPPlayer, MenuLevel, LeaderboardText;
 	public static readonly List<LevelInfo> Arenas = new List<LevelInfo>();
+	/// <summary>A jump gives the eleven parts (mass 1 each) about 10 u/s up in one step: a lift of about three units.</summary>
+	const float JumpHeight = 5500;
 
 	public static void Register()
 	{
@@ -62,11 +64,20 @@ public static class Prefabs
 		var go = Obj(name, parent, typeof(SpriteRenderer)).At(x, y).Scaled(w, h);
 		go.layer = Fighters;
 		var rb = go.AddComponent<Rigidbody2D>();
+		rb.drag = 1;
 		if (circle) go.AddComponent<CircleCollider2D>().radius = 0.5f; else go.AddComponent<BoxCollider2D>();
 		if (mp) go.AddComponent<MPBodyPart>().allowDamage = damage;
 		else go.AddComponent<BodyPart>().allowDamage = damage;
 		if (rounder) go.AddComponent<PartRounder>();
 		return rb;
+	}
+
+	/// <summary>Hinges a part to the one it hangs from at its top (anchorY 0.5) or its bottom (-0.5).</summary>
+	static void Join(Rigidbody2D part, Rigidbody2D to, float anchorY)
+	{
+		var joint = part.gameObject.AddComponent<HingeJoint2D>();
+		joint.connectedBody = to;
+		joint.anchor = new Vector2(0, anchorY);
 	}
 
 	static List<GameObject> Garments(string kind, Transform parent)
@@ -87,13 +98,17 @@ public static class Prefabs
 		{
 			root.AddComponent<PhotonView>();
 			root.AddComponent<MPCharacterParams>().Set("damagedLayers", (LayerMask)(1 << Fighters)).Set("worldLayers", (LayerMask)(1 << Ground));
-			root.AddComponent<MPCharacterController>().isAI = ai;
+			var controller = root.AddComponent<MPCharacterController>();
+			controller.isAI = ai;
+			controller.jumpHeight = JumpHeight;
 			root.AddComponent<MPCharacterWeapons>();
 		}
 		else
 		{
 			root.AddComponent<CharacterParams>().Set("damagedLayers", (LayerMask)(1 << Fighters)).Set("worldLayers", (LayerMask)(1 << Ground));
-			root.AddComponent<CharacterController>().isAI = ai;
+			var controller = root.AddComponent<CharacterController>();
+			controller.isAI = ai;
+			controller.jumpHeight = JumpHeight;
 			root.AddComponent<CharacterWeapons>();
 		}
 		var label = Obj("Label", root.transform, typeof(TextMesh)).GetComponent<TextMesh>();
@@ -116,6 +131,14 @@ public static class Prefabs
 		parts.rightLeg = Obj("RightLeg", root.transform).transform;
 		parts.rightLegUpper = Part("RightLegUpper", parts.rightLeg, 0.3f, -0.2f, 0.3f, 1, false, mp, false, true);
 		parts.rightLegLower = Part("RightLegLower", parts.rightLeg, 0.3f, -1.2f, 0.3f, 1, false, mp, false, true);
+		Join(parts.head, parts.spineUpper, -0.5f);
+		Join(parts.spineUpper, parts.spineLower, -0.5f);
+		foreach (var limb in new[] { parts.leftHandUpper, parts.rightHandUpper }) Join(limb, parts.spineUpper, 0.5f);
+		foreach (var limb in new[] { parts.leftLegUpper, parts.rightLegUpper }) Join(limb, parts.spineLower, 0.5f);
+		Join(parts.leftHandLower, parts.leftHandUpper, 0.5f);
+		Join(parts.rightHandLower, parts.rightHandUpper, 0.5f);
+		Join(parts.leftLegLower, parts.leftLegUpper, 0.5f);
+		Join(parts.rightLegLower, parts.rightLegUpper, 0.5f);
 		foreach (var leg in new[] { parts.leftLegUpper, parts.rightLegUpper }) leg.gameObject.AddComponent<LegsMover>();
 		foreach (var foot in new[] { parts.leftLegLower, parts.rightLegLower })
 			(mp ? (Component)foot.GetComponent<MPBodyPart>() : foot.GetComponent<BodyPart>()).Set("makeSmoke", true);
@@ -137,11 +160,21 @@ public static class Prefabs
 		Body<BoxCollider2D>(go, 1);
 		var weapon = go.AddComponent<T>();
 		var pickup = Trigger(name + "Pickup", go.transform, 0, 0, 2, 2);
-		var muzzle = Obj("ShootingPos", go.transform).At(1, 0);
-		weapon.Set("pickUpTrigger", pickup).Set("shootingPos", muzzle.transform).Set("bulletSpeed", 3000f).Set("shootingSpeed", 0.5f).Set("offset", new Vector3(0, -0.5f, 0));
+		// Held, a weapon hangs along the arm pointing down, out beside the holder: its shots go into the ground.
+		var muzzle = Obj("ShootingPos", go.transform).At(1.5f, 0);
+		weapon.Set("pickUpTrigger", pickup).Set("shootingPos", muzzle.transform).Set("bulletSpeed", 3000f).Set("shootingSpeed", 0.5f).Set("offset", new Vector3(1.5f, -0.5f, 0));
 		if (typeof(T) == typeof(MPAutomatic)) { go.AddComponent<PhotonView>(); pickup.AddComponent<MPPickupTrigger>().Set("weapon", weapon).Set("triggerMask", (LayerMask)(1 << Fighters)); }
 		else pickup.AddComponent<PickupTrigger>().Set("weapon", weapon).Set("triggerMask", (LayerMask)(1 << Fighters));
 		return go;
+	}
+
+	/// <summary>Ground, walls and a ceiling that keep the fighters in: inside, x -30..30 and y -9..43.</summary>
+	public static void Room(Transform parent)
+	{
+		Solid("Ground", parent, 0, -19, 80, 20);
+		Solid("WallLeft", parent, -35, 15, 10, 80);
+		Solid("WallRight", parent, 35, 15, 10, 80);
+		Solid("Ceiling", parent, 0, 48, 80, 10);
 	}
 
 	/// <summary>An arena: ground and walls, four spawn points, hazards, weapons, a turret, a crate, a bush, a laser.
@@ -154,9 +187,7 @@ public static class Prefabs
 		level.anim = root.GetComponent<Animator>();
 		level.backgroundSprite = new Sprite { name = name + "Background" };
 		level.levelColor = menu ? Color.white : new Color(1, 0.4f, 0.2f);
-		Solid("Ground", root.transform, 0, -10, 80, 2);
-		Solid("WallLeft", root.transform, -31, 5, 2, 40);
-		Solid("WallRight", root.transform, 31, 5, 2, 40);
+		Room(root.transform);
 		level.spawnPoints = new Transform[4];
 		for (int i = 0; i < 4; i++) level.spawnPoints[i] = Obj("SpawnPoint" + i, root.transform, typeof(SpawnPoint)).At(-15 + i * 10, -5).transform;
 		if (menu)
@@ -178,10 +209,10 @@ public static class Prefabs
 			var box = Obj("SyncCrate", root.transform, typeof(PhotonView)).At(8, -7.5f);
 			Body<BoxCollider2D>(box, 2);
 			box.AddComponent<MPSyncObject>();
-			Trigger("MPSpikes", root.transform, 0, -8.5f, 4, 1).AddComponent<MPKillerTrigger>().Set("triggerMask", (LayerMask)(1 << Fighters));
+			Trigger("MPSpikes", root.transform, -21, -8.5f, 4, 1).AddComponent<MPKillerTrigger>().Set("triggerMask", (LayerMask)(1 << Fighters));
 			return level;
 		}
-		Trigger("Spikes", root.transform, 0, -8.5f, 4, 1).AddComponent<KillerTrigger>().Set("triggerMask", (LayerMask)(1 << Fighters));
+		Trigger("Spikes", root.transform, -21, -8.5f, 4, 1).AddComponent<KillerTrigger>().Set("triggerMask", (LayerMask)(1 << Fighters));
 		Trigger("Saw", root.transform, 27, -6, 2, 2).AddComponent<KillerTrigger>().Set("triggerMask", (LayerMask)(1 << Fighters)).Set("killer", false);
 		Weapon<Automatic>("Gun", root.transform, -8);
 		Weapon<MPRocketLauncher>("RocketLauncher", root.transform, -24);

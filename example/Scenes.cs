@@ -67,9 +67,10 @@ public static class Scenes
 		var camera = Camera();
 		var canvas = Canvas().transform;
 
+		var controls = Panel("Controls", canvas, true);
+		var stick = Stick(controls.transform);
 		var gameUI = Panel("GameUI", canvas, false);
 		gameUI.gameObject.SetActive(false);
-		var stick = Stick(gameUI.transform);
 		Obj("JumpButton", gameUI.transform, typeof(JumpButton));
 		var push = Obj("PushButton", gameUI.transform);
 		Obj("PushFill", push.transform, typeof(Image));
@@ -161,7 +162,8 @@ public static class Scenes
 		var e = gameEnd.transform;
 		var gameEndUI = gameEnd.gameObject.AddComponent<GameEndUI>()
 			.Set("gameTime", Label("EndGameTime", e)).Set("score", Label("EndScore", e)).Set("whoWin", Label("EndWinner", e))
-			.Set("youWin", Obj("YouWin", e).Off()).Set("youLose", Obj("YouLose", e).Off()).Set("draw", Obj("Draw", e).Off())
+			.Set("youWin", Label("YouWin", e, "YOU WIN").gameObject.Off()).Set("youLose", Label("YouLose", e, "YOU LOSE").gameObject.Off())
+			.Set("draw", Label("Draw", e, "DRAW").gameObject.Off())
 			.Set("nickNameBackground", Obj("NicknameBackground", e).AddComponent<Image>())
 			.Set("winColor", Color.green).Set("loseColor", Color.red).Set("drawColor", Color.gray);
 		Button("NextLevelButton", e, () => gameEndUI.LoadNextLevel());
@@ -188,7 +190,8 @@ public static class Scenes
 		var decor = Obj("Decor", null);
 		Obj("RainbowLamp", decor.transform, typeof(SpriteRenderer), typeof(HSVColor));
 		Obj("Rotator", decor.transform, typeof(RotateObject));
-		Obj("CameraRig", decor.transform, typeof(CameraRotator)).GetComponent<CameraRotator>().Set("rotationSpeed", 2f);
+		var rig = Obj("CameraRig", decor.transform, typeof(CameraRotator)).GetComponent<CameraRotator>().Set("rotationSpeed", 2f);
+		rig.rotationAngles = new[] { new Vector3(0, 0, 10) };
 		Obj("Outline", decor.transform, typeof(SpriteRenderer), typeof(SpriteOutline));
 		var blurred = Obj("Blurred", canvas, typeof(Image));
 		blurred.GetComponent<Image>().material = new Material(Shader.Find("UI/Blur"));
@@ -215,7 +218,7 @@ public static class Scenes
 
 		var menu = Obj("NewMainMenu", null).AddComponent<NewMainMenu>();
 		menu.Set("garderobePos", new Vector3(-22, 0, -10)).Set("selectGamePos", new Vector3(22, 0, -10)).Set("mainCamera", camera)
-			.Set("nickNameEditor", nickEditor).Set("settingsEditor", settingsPanel).Set("gameUI", gameUI).Set("mainMenuUI", mainMenuUI);
+			.Set("nickNameEditor", nickEditor).Set("settingsEditor", settingsPanel).Set("gameUI", controls).Set("mainMenuUI", mainMenuUI);
 
 		gc.characters = bots;
 		gc.skins = new List<GameObject> { Prefabs.Player, Prefabs.Player2 };
@@ -305,7 +308,7 @@ public static class Scenes
 	static void MPLobby()
 	{
 		Camera();
-		Solid("Floor", null, 0, -10, 80, 2);
+		Prefabs.Room(Obj("Lobby", null).transform);
 		var canvas = Canvas().transform;
 		var gameUI = Panel("LobbyUI", canvas, false);
 		var stick = Stick(gameUI.transform);

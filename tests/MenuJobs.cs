@@ -80,8 +80,9 @@ public class MenuJobs : Play
 		Assert.False(Parts(Player).head.transform.Find("Mask0").gameObject.activeSelf);
 		Do("click CloseWardrobeButton");
 		Assert.False(GameCamera.instance.moveToPos);
-		Enter(Parts(Player).head, "WardrobeDoor");
-		Assert.True(GameCamera.instance.moveToPos);
+		Do("wait 4");
+		Walk(-1, () => GameCamera.instance.moveToPos);
+		Assert.InRange(Parts(Player).head.position.x, -25, -19);
 	}
 
 	[Fact]

@@ -20,6 +20,7 @@ public class MultiplayerJobs : Play
 		Assert.StartsWith("Room", PhotonNetwork.room.Name);
 		Assert.True(PhotonNetwork.isMasterClient);
 		Assert.StartsWith("WAITING PLAYERS \n1", Find<Text>("WaitingPlayers").text);
+		Assert.False(Logged("is inactive"));
 		Do("wait 16");
 		Assert.Equal("MainMenu_2", Host.ActiveScene);
 		Assert.False(PhotonNetwork.inRoom);
@@ -57,7 +58,7 @@ public class MultiplayerJobs : Play
 		}
 		Do("wait 1");
 		Assert.Equal(MPGame.GameState.InGame, MPGame.instance.gameState);
-		Enter(Parts(MPGame.instance.player).rightHandLower, "MPGunPickup");
+		Enter(Parts(MPGame.instance.player).rightLegLower, "MPGunPickup");
 		var gun = Find<MPAutomatic>("MPGun");
 		Assert.Same(MPGame.instance.player.GetComponent<PhotonView>(), gun.owner);
 		var bot = fighters.First(f => f.name.StartsWith("MPBot")).GetComponent<MPCharacterParams>();

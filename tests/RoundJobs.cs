@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -10,8 +11,8 @@ public class RoundJobs : Play
 	public void SinglePlayerRound_StartsFromTheZone_EndsWithThePanelAndPays()
 	{
 		ToMenu();
-		Enter(Parts(Player).head, "StartZone");
-		Assert.Equal(GameController.GameState.LevelChanging, GameController.instance.currentState);
+		Walk(1, () => GameController.instance.currentState == GameController.GameState.LevelChanging);
+		Assert.All(Bodies(Player), b => Assert.InRange(b.position.x, 18, 24));
 		Do("wait 1.2");
 		Assert.Equal("3", Find<Text>("TimerText").text);
 		Do("wait 1.5");
@@ -45,24 +46,27 @@ public class RoundJobs : Play
 	public void FighterControl_StickJumpAndChargedPush()
 	{
 		StartRound();
-		Do("wait 1", "stick 1 0", "wait 0.5");
-		Assert.True(Parts(Player).head.velocity.x > 0);
+		Do("wait 1");
+		var start = Bodies(Player).Select(b => b.position).ToArray();
+		Do("stick 1 0", "wait 1.5");
 		Assert.True(Player.GetComponent<CharacterController>().inMove);
-		Do("stick 0 0");
-		var head = Parts(Player).head;
-		Player.GetComponent<CharacterController>().allowJump = true;
-		float before = head.velocity.y;
-		Do("key Space");
-		Assert.False(Player.GetComponent<CharacterController>().allowJump);
-		Assert.True(head.velocity.y > before);
-		Player.GetComponent<CharacterController>().allowJump = true;
-		Do("wait 0.5", "press JumpButton");
-		Assert.False(Player.GetComponent<CharacterController>().allowJump);
-		Do("wait 2", "stick 0 1");
+		Assert.All(Bodies(Player).Select((b, i) => b.position.x - start[i].x), moved => Assert.InRange(moved, 2, 8));
+		Do("stick 0 0", "wait 1.2");
+		Assert.All(Bodies(Player), b => Assert.InRange(b.velocity.x, -0.1f, 0.1f));
+		foreach (var jump in new[] { "key Space", "press JumpButton" })
+		{
+			float before = Bodies(Player).Min(b => b.position.y), peak = before;
+			Do(jump);
+			Assert.False(Player.GetComponent<CharacterController>().allowJump);
+			for (int i = 0; i < 60; i++, Host.Frame()) peak = Math.Max(peak, Bodies(Player).Min(b => b.position.y));
+			Assert.True(peak - before >= 2);
+			Do("wait 1.5");
+		}
+		Do("stick 0 1");
 		Assert.True(Find<Image>("PushFill").fillAmount >= 1);
-		Do("press PushButton");
+		Do("press PushButton", "wait 0.05");
 		Assert.True(Find<Image>("PushFill").fillAmount < 0.1f);
-		Assert.True(Parts(Player).spineUpper.velocity.y > 100);
+		Assert.All(Bodies(Player), b => Assert.True(b.velocity.y > 50, b.velocity.ToString() + " " + b.position));
 	}
 
 	[Fact]
@@ -70,12 +74,18 @@ public class RoundJobs : Play
 	{
 		StartRound();
 		var bot = GameController.instance.characters[0];
+		bot.GetComponent<CharacterParams>().health = 1000;
 		Enter(Parts(bot).leftLegLower, "Saw");
-		Assert.InRange(bot.GetComponent<CharacterParams>().health, 1, 199);
+		Assert.InRange(bot.GetComponent<CharacterParams>().health, 1, 999);
 		Assert.True(Parts(bot).leftLegLower.velocity.y > 0);
-		Enter(Parts(Player).rightHandLower, "GunPickup");
+		Enter(Parts(Player).rightLegLower, "GunPickup");
 		var gun = Find<Automatic>("Gun");
 		Assert.Same(gun, Player.GetComponent<CharacterWeapons>().weapon);
+		Vector3 held = gun.transform.position - Parts(Player).rightHandUpper.transform.position;
+		Do("stick 1 0", "wait 1.5", "stick 0 0");
+		Assert.True(gun.transform.position.x > -5);
+		Assert.Equal(held, gun.transform.position - Parts(Player).rightHandUpper.transform.position);
+		Assert.DoesNotContain(Host.Objects, g => g.GetComponent<Bullet>() != null && g.activeInHierarchy && g.transform.position.y < -9);
 		var flying = Host.Objects.Where(g => g.name.StartsWith("Bullet") && g.activeInHierarchy).ToList();
 		gun.Shoot();
 		var bullet = Host.Objects.Single(g => g.name.StartsWith("Bullet") && g.activeInHierarchy && !flying.Contains(g)).GetComponent<Bullet>();
@@ -95,16 +105,12 @@ public class RoundJobs : Play
 	public void RocketLauncher_ItsRocketBreaksCratesAndCreditsTheShooter()
 	{
 		StartRound();
-		var launcher = Find<MPRocketLauncher>("RocketLauncher");
-		Enter(Parts(Player).rightHandLower, "RocketLauncherPickup");
 		var crate = Obj("Crate");
 		var bot = GameController.instance.characters[2];
 		bot.GetComponent<CharacterParams>().health = 5;
-		Parts(bot).head.position = crate.transform.position + Vector3.right * 2;
-		launcher.Shoot();
-		var rocket = Host.Objects.Last(g => g.name.StartsWith("Rocket") && g.activeInHierarchy);
-		rocket.GetComponent<Rigidbody2D>().position = crate.transform.position;
-		Host.Run(0.05f);
+		Move(Parts(bot).head, new Vector2(-26, -4));
+		Enter(Parts(Player).rightLegLower, "RocketLauncherPickup");
+		Host.Run(0.2f);
 		Assert.True(crate == null);
 		Assert.Contains(Host.Objects, g => g.name.Contains("piece"));
 		Assert.True(bot.GetComponent<CharacterParams>().isDeath);

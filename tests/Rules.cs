@@ -53,6 +53,7 @@ public class Rules : Play
 		for (int i = 0; i < 3; i++) Bot(i).Damage(999, me);
 		Do("wait 3");
 		Assert.True(Obj("YouWin").activeSelf);
+		Assert.Contains("YOU WIN", Game.Command("show"));
 		Assert.False(Obj("Draw").activeSelf);
 		Assert.Equal(Color.green, Find<Image>("NicknameBackground").color);
 		Assert.Equal("20", Find<Text>("EndScore").text);
@@ -95,12 +96,16 @@ public class Rules : Play
 	public void RoundEndsOnTime_TwoOrMoreAliveIsADraw()
 	{
 		StartRound();
+		Obj("Spikes").SetActive(false);
 		foreach (var c in GameController.instance.characters) c.GetComponent<CharacterParams>().health = 100000;
 		Do("wait 25");
 		Assert.Equal(GameController.GameState.InGame, GameController.instance.currentState);
 		Do("wait 6");
 		Assert.Equal(GameController.GameState.EndLevel, GameController.instance.currentState);
 		Assert.True(Obj("Draw").activeSelf);
+		foreach (var c in GameController.instance.characters)
+			Assert.All(Bodies(c), b => Assert.True(b.position.x > -30 && b.position.x < 30 && b.position.y > -9 && b.position.y < 43
+				&& Vector2.Distance(b.position, Parts(c).spineUpper.position) < 4));
 		Assert.False(Logged("Social.ReportProgress " + GPGSIds.achievement_georgia_jogger));
 		Assert.False(Logged("NullReferenceException"));
 	}
@@ -183,7 +188,7 @@ public class Rules : Play
 		StartRound();
 		var weapons = Bot(0).GetComponent<CharacterWeapons>();
 		var heads = GameController.instance.characters.Select(c => Parts(c).head).ToList();
-		for (int i = 0; i < 4; i++) heads[i].position = new Vector2(i * 3 - 20, 5);
+		for (int i = 0; i < 4; i++) Move(heads[i], new Vector2(i * 3 - 20, 5));
 		Host.Run(0.05f);
 		Assert.Same(heads[1].transform, weapons.target);
 		Bot(1).Damage(999);
@@ -195,12 +200,12 @@ public class Rules : Play
 	public void PickupTrigger_RefusesAFighterHoldingAWeaponOrDead()
 	{
 		StartRound();
-		Enter(Parts(Player).rightHandLower, "GunPickup");
-		Enter(Parts(Player).rightHandLower, "RocketLauncherPickup");
+		Enter(Parts(Player).rightLegLower, "GunPickup");
+		Enter(Parts(Player).rightLegLower, "RocketLauncherPickup");
 		Assert.IsType<Automatic>(Player.GetComponent<CharacterWeapons>().weapon);
 		Assert.False(Find<MPRocketLauncher>("RocketLauncher").used);
 		Bot(2).Damage(999);
-		Enter(Parts(Bot(2).gameObject).rightHandLower, "RocketLauncherPickup");
+		Enter(Parts(Bot(2).gameObject).rightLegLower, "RocketLauncherPickup");
 		Assert.Null(Bot(2).GetComponent<CharacterWeapons>().weapon);
 	}
 

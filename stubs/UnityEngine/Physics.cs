@@ -1,6 +1,10 @@
-// Stand-in for Unity's 2D physics: plain and deterministic. Bodies integrate forces and gravity in fixed
-// steps; colliders are circles and axis-aligned boxes in world space; overlaps that begin send
-// OnTriggerEnter2D / OnCollisionEnter2D; dynamic bodies are pushed out of static solid colliders.
+// Stand-in for Unity's 2D physics (Rigidbody2D, Collider2D and its circle and box, HingeJoint2D,
+// Collision2D, ContactPoint2D, RaycastHit2D, Physics2D): plain and deterministic. Bodies integrate forces,
+// gravity and linear drag in fixed steps; colliders are circles and axis-aligned boxes in world space;
+// overlaps that begin send OnTriggerEnter2D / OnCollisionEnter2D; dynamic bodies are pushed out of static
+// solid colliders with friction (Unity's default material, 0.4); a move is not swept, so solids are made
+// thicker than a fast body's step. Hinge joints pull their anchor points together, position and velocity;
+// there is no rotation solving.
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +18,8 @@ namespace UnityEngine
 		public float angularVelocity;
 		public float mass = 1;
 		public float gravityScale = 1;
+		/// <summary>Linear drag: each step the velocity is divided by 1 + drag * dt.</summary>
+		public float drag;
 		public bool isKinematic;
 		public bool simulated = true;
 		internal Vector2 force;
@@ -56,6 +62,15 @@ namespace UnityEngine
 		internal override Vector2 Extents { get { Vector3 s = transform.lossyScale; return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2); } }
 	}
 
+	/// <summary>Pins a point of this object's body (anchor, local) to its connectedBody. The connected anchor is
+	/// taken where the two bodies stand when the joint first steps, as Unity's auto-configure does.</summary>
+	public class HingeJoint2D : Component
+	{
+		public Rigidbody2D connectedBody;
+		public Vector2 anchor;
+		internal Vector2? connectedAnchor;
+	}
+
 	public struct ContactPoint2D
 	{
 		public Vector2 point;
@@ -66,8 +81,9 @@ namespace UnityEngine
 	{
 		public Collider2D collider { get; internal set; }
 		public Rigidbody2D rigidbody { get; internal set; }
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
+		/// <summary>The other body's object, or the collider's where it has no body, as in Unity.</summary>
+		public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
+		public Transform transform => gameObject.transform;
 		public ContactPoint2D[] contacts { get; internal set; }
 		public Vector2 relativeVelocity { get; internal set; }
 	}
@@ -127,6 +143,13 @@ namespace UnityEngine
 			return ox < oy ? new Vector2(dx < 0 ? -ox : ox, 0) : new Vector2(0, dy < 0 ? -oy : oy);
 		}
 
+		/// <summary>Rounds of joint and contact solving a step, and the overlap a resting contact keeps.</summary>
+		const int Iterations = 10;
+		const float Slop = 0.005f;
+
+		static bool Solid(Collider2D c, Rigidbody2D body) => body == null && !c.isTrigger;
+		static float InverseMass(Rigidbody2D rb) => rb != null && rb.simulated && !rb.isKinematic && rb.gameObject.activeInHierarchy ? 1 / rb.mass : 0;
+
 		internal static void Step(float dt)
 		{
 			foreach (var rb in All<Rigidbody2D>())
@@ -137,6 +160,7 @@ namespace UnityEngine
 				if (!rb.isKinematic)
 				{
 					rb.velocity += (rb.force / rb.mass + new Vector2(0, Gravity * rb.gravityScale)) * dt;
+					rb.velocity /= 1 + rb.drag * dt;
 					rb.angularVelocity += rb.torque / rb.mass * dt;
 					rb.position = rb.position + rb.velocity * dt;
 					if (rb.angularVelocity != 0) rb.rotation = rb.rotation + rb.angularVelocity * dt;
@@ -155,9 +179,15 @@ namespace UnityEngine
 			}
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			var enters = new List<(Collider2D, Collider2D, Vector2)>();
-			for (int i = 0; i < n; i++)
-				for (int j = i + 1; j < n; j++)
+			// Pairs are found along x (sorted by left edge) and kept in the colliders' own order.
+			var order = new int[n];
+			for (int i = 0; i < n; i++) order[i] = i;
+			Array.Sort(order, (x, y) => (shapes[x].center.x - shapes[x].extents.x).CompareTo(shapes[y].center.x - shapes[y].extents.x));
+			for (int oi = 0; oi < n; oi++)
+				for (int oj = oi + 1; oj < n; oj++)
 				{
+					int i = Math.Min(order[oi], order[oj]), j = Math.Max(order[oi], order[oj]);
+					if (shapes[order[oj]].center.x - shapes[order[oj]].extents.x > shapes[order[oi]].center.x + shapes[order[oi]].extents.x) break;
 					Collider2D a = cols[i], b = cols[j];
 					Rigidbody2D ra = bodies[i], rbb = bodies[j];
 					if (ra != null && ra == (object)rbb) continue;
@@ -173,6 +203,7 @@ namespace UnityEngine
 						else if (rbb == null && aDyn && !ra.isKinematic) PushOut(ra, pen);
 					}
 				}
+			Solve(now);
 			touching.Clear();
 			touching.UnionWith(now);
 			foreach (var (a, b, pen) in enters)
@@ -204,12 +235,93 @@ namespace UnityEngine
 			if (rb != null && rb.gameObject != self.gameObject) Host.Send(rb.gameObject, message, arg);
 		}
 
+		/// <summary>Pushes a body out of a static solid, leaving the resting overlap; friction takes from the sliding
+		/// speed up to 0.4 times the speed taken from the push into the solid.</summary>
 		static void PushOut(Rigidbody2D rb, Vector2 pen)
 		{
-			rb.position = rb.position + pen;
+			Vector2 p = rb.position, v = rb.velocity;
+			PushOut(ref p, ref v, pen);
+			rb.position = p;
+			rb.velocity = v;
+		}
+		static void PushOut(ref Vector2 position, ref Vector2 velocity, Vector2 pen)
+		{
 			Vector2 n = pen.normalized;
-			float into = Vector2.Dot(rb.velocity, n);
-			if (into < 0) rb.velocity -= n * into;
+			position += n * Math.Max(0, pen.magnitude - Slop);
+			float into = Vector2.Dot(velocity, n);
+			if (into >= 0) return;
+			velocity -= n * into;
+			float speed = velocity.magnitude, loss = Math.Min(speed, -into * Friction);
+			if (speed > 0) velocity -= velocity / speed * loss;
+		}
+
+		const float Friction = 0.4f;
+
+		/// <summary>Rounds of joints and resting contacts. A joint brings its two anchor points and the two bodies'
+		/// velocities together, each body moving by the other's share of the inverse masses; a contact pushes its
+		/// body back out of the solid. Anchors and collider centres keep their offsets from their bodies within a
+		/// step (nothing turns), so the rounds work on the bodies' positions alone.</summary>
+		static void Solve(HashSet<(Collider2D, Collider2D)> now)
+		{
+			var index = new Dictionary<Rigidbody2D, int>();
+			var list = new List<Rigidbody2D>();
+			var p = new List<Vector2>();
+			var v = new List<Vector2>();
+			int Index(Rigidbody2D rb)
+			{
+				if (index.TryGetValue(rb, out int i)) return i;
+				index[rb] = list.Count;
+				list.Add(rb);
+				p.Add(rb.position);
+				v.Add(rb.velocity);
+				return list.Count - 1;
+			}
+			var joints = new List<(int a, int b, Vector2 offA, Vector2 offB, float sa, float sb)>();
+			foreach (var joint in All<HingeJoint2D>())
+			{
+				Rigidbody2D a = joint.GetComponent<Rigidbody2D>(), b = joint.connectedBody;
+				if (a == null || b == null) continue;
+				Vector2 pinned = joint.transform.TransformPoint(joint.anchor);
+				if (!joint.connectedAnchor.HasValue) joint.connectedAnchor = b.transform.InverseTransformPoint(pinned);
+				float wa = InverseMass(a), wb = InverseMass(b);
+				if (wa + wb == 0) continue;
+				joints.Add((Index(a), Index(b), pinned - a.position, (Vector2)b.transform.TransformPoint(joint.connectedAnchor.Value) - b.position, wa / (wa + wb), wb / (wa + wb)));
+			}
+			if (joints.Count == 0) return;
+			var resting = new List<(int body, Shape shape, Vector2 offset, Shape solid)>();
+			foreach (var (a, b) in now)
+			{
+				Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
+				if (Solid(b, rbb) && !a.isTrigger && InverseMass(ra) > 0) resting.Add((Index(ra), new Shape(a), a.Center - ra.position, new Shape(b)));
+				else if (Solid(a, ra) && !b.isTrigger && InverseMass(rbb) > 0) resting.Add((Index(rbb), new Shape(b), b.Center - rbb.position, new Shape(a)));
+			}
+			var start = p.ToArray();
+			for (int k = 0; k < Iterations; k++)
+			{
+				foreach (var (a, b, offA, offB, sa, sb) in joints)
+				{
+					Vector2 gap = p[b] + offB - p[a] - offA, dv = v[b] - v[a];
+					p[a] += gap * sa;
+					p[b] -= gap * sb;
+					v[a] += dv * sa;
+					v[b] -= dv * sb;
+				}
+				foreach (var (body, shape, offset, solid) in resting)
+				{
+					Shape moved = shape;
+					moved.center = p[body] + offset;
+					Vector2 pen = Penetration(moved, solid), position = p[body], velocity = v[body];
+					if (pen.x == 0 && pen.y == 0) continue;
+					PushOut(ref position, ref velocity, pen);
+					p[body] = position;
+					v[body] = velocity;
+				}
+			}
+			for (int i = 0; i < list.Count; i++)
+			{
+				if (p[i] != start[i]) list[i].position = p[i];
+				list[i].velocity = v[i];
+			}
 		}
 
 		static float RayHit(Collider2D c, Vector2 o, Vector2 d, float radius)
