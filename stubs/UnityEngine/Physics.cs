@@ -288,12 +288,12 @@ namespace UnityEngine
 				joints.Add((Index(a), Index(b), pinned - a.position, (Vector2)b.transform.TransformPoint(joint.connectedAnchor.Value) - b.position, wa / (wa + wb), wb / (wa + wb)));
 			}
 			if (joints.Count == 0) return;
-			var resting = new List<(int body, Shape shape, Vector2 offset, Shape solid)>();
+			var resting = new List<(int body, Shape shape, Shape solid)>();
 			foreach (var (a, b) in now)
 			{
 				Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
-				if (Solid(b, rbb) && !a.isTrigger && InverseMass(ra) > 0) resting.Add((Index(ra), new Shape(a), a.Center - ra.position, new Shape(b)));
-				else if (Solid(a, ra) && !b.isTrigger && InverseMass(rbb) > 0) resting.Add((Index(rbb), new Shape(b), b.Center - rbb.position, new Shape(a)));
+				if (Solid(b, rbb) && !a.isTrigger && InverseMass(ra) > 0) resting.Add((Index(ra), new Shape(a), new Shape(b)));
+				else if (Solid(a, ra) && !b.isTrigger && InverseMass(rbb) > 0) resting.Add((Index(rbb), new Shape(b), new Shape(a)));
 			}
 			var start = p.ToArray();
 			for (int k = 0; k < Iterations; k++)
@@ -306,10 +306,10 @@ namespace UnityEngine
 					v[a] += dv * sa;
 					v[b] -= dv * sb;
 				}
-				foreach (var (body, shape, offset, solid) in resting)
+				foreach (var (body, shape, solid) in resting)
 				{
 					Shape moved = shape;
-					moved.center = p[body] + offset;
+					moved.center += p[body] - start[body];
 					Vector2 pen = Penetration(moved, solid), position = p[body], velocity = v[body];
 					if (pen.x == 0 && pen.y == 0) continue;
 					PushOut(ref position, ref velocity, pen);
