@@ -96,12 +96,15 @@ public static class Game
 		}
 	}
 
-	/// <summary>The screen as text: scene, active texts and labels, OnGUI labels, camera, saved coins.</summary>
+	/// <summary>Under a CanvasGroup at alpha 0, as FadeGroup.Fade leaves a panel: not on screen.</summary>
+	static bool Faded(Transform t) => t != null && (t.GetComponent<CanvasGroup>()?.alpha == 0 || Faded(t.parent));
+
+	/// <summary>The screen as text: scene, texts and labels on screen, OnGUI labels, camera, saved coins.</summary>
 	public static string Show()
 	{
 		var sb = new StringBuilder();
 		sb.AppendLine("scene: " + Host.ActiveScene);
-		foreach (var go in Host.Objects.Where(g => g.activeInHierarchy))
+		foreach (var go in Host.Objects.Where(g => g.activeInHierarchy && !Faded(g.transform)))
 		{
 			var text = go.GetComponent<Text>();
 			if (text != null && text.enabled && text.text.Length > 0) sb.AppendLine(go.name + ": " + text.text.Replace("\n", " "));

@@ -127,8 +127,8 @@ public static class Scenes
 		Button("NextPants", w, () => garderobe.NextPants());
 		Button("PrevPants", w, () => garderobe.PrevPants());
 		Button("RandomButton", w, () => garderobe.Randomize());
-		Button<BackToMainMenu>("CloseWardrobeButton", w, b => { wardrobe.SetActive(false); b.OnClick(); });
-		Button<OpenShop>("WardrobeButton", m, b => { wardrobe.SetActive(true); b.OnClick(); });
+		Button<BackToMainMenu>("CloseWardrobeButton", w, b => b.OnClick());
+		Button<OpenShop>("WardrobeButton", m, b => b.OnClick());
 
 		Shop(canvas);
 
@@ -217,7 +217,9 @@ public static class Scenes
 		follower.GetComponent<CanvasFollower>().Set("target", bots[0].transform.Find("Head")).Set("smooth", 10f);
 
 		var menu = Obj("NewMainMenu", null).AddComponent<NewMainMenu>();
-		menu.Set("garderobePos", new Vector3(-22, 0, -10)).Set("selectGamePos", new Vector3(22, 0, -10)).Set("mainCamera", camera)
+		var garderobePos = new Vector3(-22, 0, -10);
+		menu.gameObject.AddComponent<ShownAtCamera>().Set("shown", wardrobe).Set("position", garderobePos);
+		menu.Set("garderobePos", garderobePos).Set("selectGamePos", new Vector3(22, 0, -10)).Set("mainCamera", camera)
 			.Set("nickNameEditor", nickEditor).Set("settingsEditor", settingsPanel).Set("gameUI", controls).Set("mainMenuUI", mainMenuUI);
 
 		gc.characters = bots;
@@ -357,5 +359,20 @@ public static class Scenes
 		Button("MPMenuButton", pausePanel.transform, () => leaderboard.MainMenu());
 		WinText(canvas);
 		Loading(canvas);
+	}
+}
+
+/// <summary>
+/// In Unity the wardrobe stands in the menu level where the camera goes, so it is on screen exactly while
+/// GameCamera is sent there; with nothing drawn here, it is shown then and hidden otherwise.
+/// </summary>
+public class ShownAtCamera : MonoBehaviour
+{
+	public GameObject shown;
+	public Vector3 position;
+
+	private void Update()
+	{
+		shown.SetActive(GameCamera.instance.moveToPos && GameCamera.instance.movePos == position);
 	}
 }

@@ -69,20 +69,21 @@ public class MenuJobs : Play
 	}
 
 	[Fact]
-	public void Wardrobe_OpensByButtonOrDoor_ChangesAreSavedAndWorn()
+	public void Wardrobe_OpensByDoorOrButton_ChangesAreSavedAndWorn()
 	{
 		ToMenu();
-		Do("click WardrobeButton");
-		Assert.True(GameCamera.instance.moveToPos);
-		Do("click NextMask", "click NextMask", "click NextMask", "click NextBody", "click NextPants", "click PrevPants");
-		Assert.Equal(new[] { 2, 1, 0 }, new[] { "G_Mask", "G_Body", "G_Pant" }.Select(k => PlayerPrefs.GetInt(k)));
-		Assert.True(Parts(Player).head.transform.Find("Mask2").gameObject.activeSelf);
-		Assert.False(Parts(Player).head.transform.Find("Mask0").gameObject.activeSelf);
-		Do("click CloseWardrobeButton");
-		Assert.False(GameCamera.instance.moveToPos);
-		Do("wait 4");
 		Walk(-1, () => GameCamera.instance.moveToPos);
 		Assert.InRange(Parts(Player).head.position.x, -25, -19);
+		Do("wait 1", "click NextBody", "click PrevPants");
+		Assert.Equal(new[] { 0, 1, 0 }, new[] { "G_Mask", "G_Body", "G_Pant" }.Select(k => PlayerPrefs.GetInt(k)));
+		Assert.True(Parts(Player).spineUpper.transform.Find("Body1").gameObject.activeSelf);
+		Do("click CloseWardrobeButton");
+		Assert.False(GameCamera.instance.moveToPos);
+		Assert.Equal("no button NextMask in MainMenu_2", Game.Command("click NextMask"));
+		Do("click WardrobeButton", "click NextMask", "click NextMask", "click NextMask");
+		Assert.Equal(2, PlayerPrefs.GetInt("G_Mask"));
+		Assert.True(Parts(Player).head.transform.Find("Mask2").gameObject.activeSelf);
+		Assert.False(Parts(Player).head.transform.Find("Mask0").gameObject.activeSelf);
 	}
 
 	[Fact]
