@@ -63,7 +63,7 @@ public static class Game
 			{
 				if (!Enum.TryParse(rest, true, out KeyCode key) || key == KeyCode.None) return "unknown key " + rest;
 				Host.PressKey(key);
-				do Host.Frame(); while (Host.KeysPending);
+				Host.Frame();
 				return string.Empty;
 			}
 			case "type":

@@ -145,7 +145,8 @@ public class Automatic : Weapon
         weapons.weapon = null;
         weapons.usedWeapon = false;
 
-        allowPickUp = true;
+        allowPickUp = false;
+        timerToPickUp = 0;
 
         used = false;
         allowShoot = false;

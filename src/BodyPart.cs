@@ -60,9 +60,9 @@ public class BodyPart : MonoBehaviour {
 			if(vel.magnitude < 20) {
 				return;
 			}
-			if(allowDamage) {
-				// A new hit restarts the flash from full red and cancels the pending reset of
-				// allowGetDamage.
+			// No damage is taken again until the flash and the second after it have passed.
+			if(allowDamage && allowGetDamage) {
+				// Stops any fade left over, so two fades never fight over the colour.
 				StopAllCoroutines();
 				var damager = collision.transform.root.GetComponent<Nickname>();
 				StartCoroutine(Damage(damager));

@@ -22,36 +22,40 @@ public class Bullet : MonoBehaviour {
 
     void OnCollisionEnter2D(Collision2D collision) {
 
-        if (GameSettings.Instance.effects)
+        // A layer outside damagedLayers gets sparks and breaks any Explodable there. A layer
+        // inside it takes 25 damage credited to the owner and is knocked away from the bullet.
+        // Only the sparks and hit particles wait on the effects setting.
+        if ((1 << collision.gameObject.layer & damagedLayers) == 0)
         {
-            // A layer outside damagedLayers gets sparks and breaks any Explodable there. A layer
-            // inside it takes 25 damage credited to the owner and is knocked away from the bullet.
-            if ((1 << collision.gameObject.layer & damagedLayers) == 0)
+            if (GameSettings.Instance.effects)
             {
                 GameObject spark = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/Sparks"));
                 spark.transform.position = collision.contacts[0].point;
 
                 spark.transform.rotation = Quaternion.LookRotation(collision.contacts[0].point, collision.contacts[0].normal);
                 spark.transform.rotation *= Quaternion.Euler(180, 0, 0);
-
-                Explodable expl = collision.gameObject.GetComponent<Explodable>();
-                if (expl != null)
-                {
-                    expl.fragmentInEditor();
-                    expl.explode();
-                }
             }
-            else
+
+            Explodable expl = collision.gameObject.GetComponent<Explodable>();
+            if (expl != null)
             {
-                var root = collision.gameObject.transform.root;
+                expl.fragmentInEditor();
+                expl.explode();
+            }
+        }
+        else
+        {
+            var root = collision.gameObject.transform.root;
 
-                // This assumes anything on a damaged layer has CharacterParams and CharacterColor
-                // on its root.
-                root.GetComponent<CharacterParams>().Damage(25, owner);
+            // This assumes anything on a damaged layer has CharacterParams and CharacterColor
+            // on its root.
+            root.GetComponent<CharacterParams>().Damage(25, owner);
 
-                Vector3 torque = collision.transform.position - transform.position;
-                collision.gameObject.GetComponent<Rigidbody2D>().AddForce(torque*10000);
+            Vector3 torque = collision.transform.position - transform.position;
+            collision.gameObject.GetComponent<Rigidbody2D>().AddForce(torque*10000);
 
+            if (GameSettings.Instance.effects)
+            {
                 GameObject spark = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/PlayerHit"));
                 spark.transform.position = collision.contacts[0].point;
                 spark.transform.rotation = Quaternion.Euler(-test.eulerAngles.z, 90, 0);
@@ -59,8 +63,6 @@ public class Bullet : MonoBehaviour {
                 main.startColor = root.GetComponent<CharacterColor>().characterColor;
             }
         }
-        // The bullet returns to the pool even when effects are off, so damage is applied only when
-        // effects are enabled.
         PoolManager.ReleaseObject(gameObject);
     }
 }

@@ -18,6 +18,7 @@ public class CharacterController : MonoBehaviour
 
     private float jumpDelay;
     private float retargetDelay;
+    private bool jumpPressed;
     [HideInInspector]
     public float pushDelay;
 
@@ -31,6 +32,17 @@ public class CharacterController : MonoBehaviour
         charParams = GetComponent<CharacterParams>();
         androidJoystick = GameController.instance.androidJoystick;
         characterWeapons = GetComponent<CharacterWeapons>();
+    }
+    /// <summary>
+    /// Space is down for one rendered frame only, which may run no physics step, so the press is
+    /// kept here for the next FixedUpdate.
+    /// </summary>
+    private void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Space))
+        {
+            jumpPressed = true;
+        }
     }
     public void FixedUpdate()
     {
@@ -130,10 +142,11 @@ public class CharacterController : MonoBehaviour
 
             movement = movement * charParams.movementSpeed;
 
-            if (allowJump && Input.GetKeyDown(KeyCode.Space) && jumpDelay > 0.4f)
+            if (allowJump && jumpPressed && jumpDelay > 0.4f)
             {
                 Jump();
             }
+            jumpPressed = false;
             // Only horizontal force is applied; Space is the sole way to move up.
             movement.y = 0;
             charParts.head.AddForce(movement);

@@ -81,9 +81,9 @@ public class CharacterParts : MonoBehaviour
                 // Time.deltaTime inside FixedUpdate returns the fixed step, so each tick closes a
                 // fixed share of the gap.
                 t.localPosition = Vector3.Lerp(t.localPosition, savePosData[i], Time.deltaTime*5);
-                // Euler angles are blended per component, so an angle just past 0 stored near 360
-                // swings the long way round.
-                t.localEulerAngles = Vector3.Lerp(t.localEulerAngles, saveRotData[i], Time.deltaTime*5);
+                // Rotations are blended as quaternions, so an angle just past 0 stored near 360
+                // turns the short way round.
+                t.localRotation = Quaternion.Lerp(t.localRotation, Quaternion.Euler(saveRotData[i]), Time.deltaTime*5);
             }
         }
     }

@@ -152,6 +152,8 @@ public class GameController : MonoBehaviour
         cdi.ad.AdsMaster.HideBanner();
 
 
+        // A round still starting must not go on to enable the fighters.
+        StopAllCoroutines();
         currentState = GameState.Starting;
 
         // A pause or round end may have left timeScale at 0, so it is restored here.
@@ -236,7 +238,7 @@ public class GameController : MonoBehaviour
             }
 
             // If all characters is dead -> End Level
-            if (deathCounter >= 3) EndLevel();
+            if (deathCounter >= 3 && currentState == GameState.InGame) EndLevel();
         }
         else
         {

@@ -76,8 +76,8 @@ public class GameEndUI : MonoBehaviour
         whoWin.text = whoWinText.nickName;
 
         
-        // Coins are five per kill plus five, so 3 kills give 20.
-        int scoreMult = whoWinText.kills * 5;
+        // Coins are five per kill of the player's plus five, so 3 kills give 20.
+        int scoreMult = GameController.instance.player.GetComponent<Nickname>().kills * 5;
         scoreMult += 5;
         score.text = scoreMult + string.Empty;
         
@@ -118,9 +118,7 @@ public class GameEndUI : MonoBehaviour
     {
         if (success)
         {
-            Nickname whoWinText = GameController.instance.lastAlived.GetComponent<Nickname>();
-            
-            int scoreMult = whoWinText.kills * 5;
+            int scoreMult = GameController.instance.player.GetComponent<Nickname>().kills * 5;
             scoreMult += 5;
             scoreMult *= 2;
             score.text = scoreMult + string.Empty;

@@ -33,9 +33,8 @@ public class WinText : MonoBehaviour
     IEnumerator IShow()
     {
         TextAsset data = (TextAsset)Resources.Load("WinWords");
-        // The split is on '\n' only, so a trailing newline yields an empty entry that can be
-        // picked, and lines may keep a '\r'.
-        string[] lineData = data.text.Split('\n');
+        // The split is on '\n' only, so lines may keep a '\r'; a trailing newline is trimmed first.
+        string[] lineData = data.text.TrimEnd().Split('\n');
 
         textField.text = lineData[Random.Range(0, lineData.Length)];
 

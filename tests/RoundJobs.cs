@@ -26,8 +26,9 @@ public class RoundJobs : Play
 		Assert.True(Obj("GameEndUI").activeSelf);
 		var winner = GameController.instance.lastAlived.GetComponent<Nickname>();
 		Assert.Equal(winner.nickName, Find<Text>("EndWinner").text);
-		Assert.Equal((winner.kills * 5 + 5).ToString(), Find<Text>("EndScore").text);
-		Assert.Equal(300 + winner.kills * 5 + 5, PlayerPrefs.GetInt("Money"));
+		int kills = Player.GetComponent<Nickname>().kills;
+		Assert.Equal((kills * 5 + 5).ToString(), Find<Text>("EndScore").text);
+		Assert.Equal(300 + kills * 5 + 5, PlayerPrefs.GetInt("Money"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Rounds"));
 		Assert.True(Logged("Social.ReportProgress CgkIi5iblcAWEAIQAQ"));
 		Assert.True(Logged("Social.ReportScore CgkIi5iblcAWEAIQCg"));
@@ -56,11 +57,22 @@ public class RoundJobs : Play
 		foreach (var jump in new[] { "key Space", "press JumpButton" })
 		{
 			float before = Bodies(Player).Min(b => b.position.y), peak = before;
-			Do(jump);
+			// A key pressed in a frame is read by the next physics step, which the next two frames hold.
+			Do(jump, "wait 0.03");
 			Assert.False(Player.GetComponent<CharacterController>().allowJump);
 			for (int i = 0; i < 60; i++, Host.Frame()) peak = Math.Max(peak, Bodies(Player).Min(b => b.position.y));
 			Assert.True(peak - before >= 2);
 			Do("wait 1.5");
+		}
+		// Space jumps on any frame, also on the one in six that runs no physics step: each try
+		// (151 frames) lands one frame later in that cycle.
+		for (int frame = 0; frame < 6; frame++)
+		{
+			Host.Frame();
+			Assert.True(Player.GetComponent<CharacterController>().allowJump);
+			Do("key Space", "wait 0.03");
+			Assert.False(Player.GetComponent<CharacterController>().allowJump);
+			Do("wait 2.45");
 		}
 		Do("stick 0 1");
 		Assert.True(Find<Image>("PushFill").fillAmount >= 1);
@@ -99,6 +111,11 @@ public class RoundJobs : Play
 		Assert.Null(Player.GetComponent<CharacterWeapons>().weapon);
 		Assert.False(gun.used);
 		Assert.Equal(1, killer.kills);
+		Enter(Parts(killer.gameObject).rightLegLower, "GunPickup");
+		Assert.False(gun.used);
+		Do("wait 2.1");
+		Enter(Parts(killer.gameObject).rightLegLower, "GunPickup");
+		Assert.Same(gun, killer.GetComponent<CharacterWeapons>().weapon);
 	}
 
 	[Fact]

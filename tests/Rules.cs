@@ -89,7 +89,7 @@ public class Rules : Play
 		Do("wait 3");
 		Assert.True(Obj("YouLose").activeSelf);
 		Assert.Equal(Bot(1).GetComponent<Nickname>().nickName, Find<Text>("EndWinner").text);
-		Assert.Equal("10", Find<Text>("EndScore").text);
+		Assert.Equal("5", Find<Text>("EndScore").text);
 	}
 
 	[Fact]
@@ -151,7 +151,14 @@ public class Rules : Play
 		StartRound();
 		Assert.Equal(1, LevelChanger.instance.idLevel);
 		Assert.Equal(0, LevelChanger.instance.GetNextLevel());
+		var arm = Parts(Player).rightHandUpper.transform;
+		float rest = arm.localEulerAngles.z;
+		arm.localEulerAngles = new Vector3(0, 0, rest - 30);
 		LevelChanger.instance.ChangeLevel();
+		Host.Run(0.05f);
+		// The arm turns back the short way, through the 30 degrees, not the long way round.
+		float turned = ((arm.localEulerAngles.z - rest + 30) % 360 + 540) % 360 - 180;
+		Assert.InRange(turned, 0.1f, 30);
 		Do("wait 2");
 		var spawns = LevelChanger.instance.currentLevel.spawnPoints;
 		for (int i = 0; i < 4; i++)
@@ -164,7 +171,7 @@ public class Rules : Play
 	}
 
 	[Fact]
-	public void Bullet_DamagesAndCreditsOnlyWithEffectsOn()
+	public void Bullet_DamagesWithEffectsOnOrOff_HitParticlesOnlyWithEffectsOn()
 	{
 		StartRound();
 		var me = Player.GetComponent<Nickname>();
@@ -173,11 +180,13 @@ public class Rules : Play
 			PlayerPrefs.SetInt("Effects", on ? 0 : 1);
 			var bot = Bot(on ? 0 : 1);
 			int health = bot.health;
+			int hits = Host.Objects.Count(g => g.name.StartsWith("PlayerHit") && g.activeSelf);
 			var bullet = PoolManager.SpawnObject((GameObject)Resources.Load("Weapons/Bullet"));
 			bullet.GetComponent<Bullet>().owner = me;
 			bullet.GetComponent<Rigidbody2D>().position = Parts(bot.gameObject).spineLower.position;
 			Host.Run(0.05f);
-			Assert.Equal(on, health - bot.health >= 25);
+			Assert.True(health - bot.health >= 25);
+			Assert.Equal(on, Host.Objects.Count(g => g.name.StartsWith("PlayerHit") && g.activeSelf) > hits);
 			Assert.False(bullet.activeSelf);
 		}
 	}

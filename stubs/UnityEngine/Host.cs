@@ -63,7 +63,6 @@ namespace UnityEngine
 			return go;
 		}
 		public static void PressKey(KeyCode key) => pendingKeys.Add(key);
-		public static bool KeysPending => pendingKeys.Count > 0;
 
 		internal static List<GameObject> Live() => objects.FindAll(g => !g.destroyed);
 
@@ -454,12 +453,8 @@ namespace UnityEngine
 		{
 			frame++;
 			keysDown.Clear();
-			// A pressed key waits for a frame with a fixed step, so FixedUpdate sees it too.
-			if (timeScale == 0 || fixedAccumulator + FrameTime * timeScale >= Time.fixedDeltaTime - 1e-6f)
-			{
-				keysDown.UnionWith(pendingKeys);
-				pendingKeys.Clear();
-			}
+			keysDown.UnionWith(pendingKeys);
+			pendingKeys.Clear();
 			foreach (var a in nextFrame.ToArray()) { nextFrame.Remove(a); try { a(); } catch (Exception e) { LogException(e); } }
 			Starts();
 			unscaledTime += FrameTime;
