@@ -27,6 +27,9 @@ public class MPAutomatic : MPWeapon {
     private void Awake()
     {
         rb = GetComponent<Rigidbody2D>();
+        // Until the first update arrives, the weapon is held where it is.
+        pos = rb.position;
+        rot = rb.rotation;
         if (!PhotonNetwork.isMasterClient)
         {
             rb.isKinematic = true;
@@ -107,6 +110,7 @@ public class MPAutomatic : MPWeapon {
 			transform.SetParent(partsController.rightHandUpper.transform, true);
 			transform.localPosition = offset;
 			GetComponent<Rigidbody2D>().isKinematic = true;
+			parentRb = partsController.rightHandUpper;
 			
 			isUsed = true;
 			allowShoot = true;
@@ -129,7 +133,7 @@ public class MPAutomatic : MPWeapon {
 
     public void Shoot()
     {
-        Vector3 diff = shootingPos.position - (transform.right * bulletSpeed);
+        Vector3 diff = -transform.right * bulletSpeed;
         float ang = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
 
         Debug.Log(transform.rotation);

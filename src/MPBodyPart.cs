@@ -67,14 +67,14 @@ public class MPBodyPart : MonoBehaviour
             // Bodies slower than 20 units/s cause neither damage nor the hit effect.
             if (vel.magnitude < 20)
                 return;
-            if (allowDamage)
+            // No damage is taken again until the flash and the second after it have passed.
+            if (allowDamage && allowGetDamage)
             {
-                // Restarts the red flash so a new hit resets the fade instead of two fades
-                // fighting over the colour.
+                // Stops any fade left over, so two fades never fight over the colour.
                 StopAllCoroutines();
               Nickname nick = collision.transform.root.GetComponent<Nickname>();
-                // Passes this character's own PhotonView owner id, read in Start.
-                StartCoroutine(Damage(ownerID));
+                // Passes the attacker's PhotonView owner id, so the hit is credited to whoever made it.
+                StartCoroutine(Damage(collision.transform.root.GetComponent<PhotonView>().ownerId));
                 
             }
             Vector2 velo = collision.relativeVelocity;

@@ -70,7 +70,7 @@ public class MPBullet : Photon.MonoBehaviour {
 		particle.transform.rotation *= Quaternion.Euler(180, 0, 0);
 		
 		// Every Explodable within radius 1 of the impact is broken on each client.
-		RaycastHit2D[] hits = Physics2D.CircleCastAll(pos, 1, Vector2.up);
+		RaycastHit2D[] hits = Physics2D.CircleCastAll(pos, 1, Vector2.up, 0);
 		foreach (var hit in hits) {
 			var e = hit.transform.gameObject.GetComponent<Explodable>();
 			if (e != null) {

@@ -15,6 +15,7 @@ public class MPCharacterController : Photon.MonoBehaviour
 
     private float jumpDelay;
     private float retargetDelay;
+    private bool jumpPressed;
     [HideInInspector]
     public float pushDelay;
     public bool inMove = false;
@@ -97,7 +98,7 @@ Vector3 aiMovePos;
                 else
                     inMove = false;
                 dir *= characterParams.movementSpeed;
-                if (allowJump && Input.GetKeyDown(KeyCode.Space))
+                if (allowJump && jumpPressed)
                 {
                     if (jumpDelay > 0.4f)
                     {
@@ -107,6 +108,7 @@ Vector3 aiMovePos;
                         Jump();
                     }
                 }
+                jumpPressed = false;
                 dir.y = 0;
                 characterParts.head.AddForce(dir);
             }
@@ -165,6 +167,10 @@ Vector3 aiMovePos;
     }
     private void Update()
     {
+        // Space is down for one rendered frame only, which may run no physics step, so the press
+        // is kept for the next FixedUpdate.
+        if (Input.GetKeyDown(KeyCode.Space))
+            jumpPressed = true;
         if (!photonView.isMine)
         {
             // Zero means nothing received yet. On the first real value the whole rig is placed one

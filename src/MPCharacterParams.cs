@@ -33,13 +33,6 @@ public class MPCharacterParams : Photon.MonoBehaviour
     /// </summary>
     public void Damage(int damage, int idOwner)
     {
-        // The local kill counter grows whenever the local player is the damager, on every hit and
-        // not only on a kill.
-        if (PhotonNetwork.player.ID == idOwner)
-        {
-            PlayerPrefs.SetInt("Kills", PlayerPrefs.GetInt("Kills") + 1);
-        }
-
         if (PhotonNetwork.isMasterClient)
         {
             lastDamager = idOwner;
@@ -63,8 +56,9 @@ public class MPCharacterParams : Photon.MonoBehaviour
                         }
                     }
 
-                    // Sent to all clients, the master included, so each one runs Death locally.
-                    photonView.RPC("RPCDeath", PhotonTargets.All);
+                    // Sent to all clients, the master included, so each one runs Death locally and
+                    // the killer's own client counts the kill.
+                    photonView.RPC("RPCDeath", PhotonTargets.All, lastDamager);
                     return;
                 }
             }
@@ -91,7 +85,15 @@ public class MPCharacterParams : Photon.MonoBehaviour
         isDeath = false;
     }
 
-    [PunRPC] public void RPCDeath() => Death();
+    [PunRPC] public void RPCDeath(int idOwner)
+    {
+        // The local kill counter grows when the local player made the kill.
+        if (PhotonNetwork.player.ID == idOwner)
+        {
+            PlayerPrefs.SetInt("Kills", PlayerPrefs.GetInt("Kills") + 1);
+        }
+        Death();
+    }
 
     [PunRPC] public void RPCReset() => Reset();
 }

@@ -60,7 +60,7 @@ public class MPGame : Photon.MonoBehaviour
         instance = this;
         // The skin index comes from the saved "Skin" pref and must be valid for the skins list.
         // Spawn height rises 5 units per counted player.
-        player = PhotonNetwork.Instantiate(skins[PlayerPrefs.GetInt("Skin")].name, new Vector3(0, 10 + PhotonNetwork.countOfPlayers * 5, 0), Quaternion.identity, 0);
+        player = PhotonNetwork.Instantiate(skins[PlayerPrefs.GetInt("Skin")].name, new Vector3(0, 10 + PhotonNetwork.room.PlayerCount * 5, 0), Quaternion.identity, 0);
 
         CharacterColor block1 = player.GetComponent<CharacterColor>();
         if (block1 != null)
@@ -78,7 +78,7 @@ public class MPGame : Photon.MonoBehaviour
                 object[] data = new object[1];
                 data[0] = 4 - i;
 
-                GameObject bott = PhotonNetwork.Instantiate("MPBot", new Vector3(0, 10 + PhotonNetwork.countOfPlayers * 5, 0), Quaternion.identity, 0, data);
+                GameObject bott = PhotonNetwork.Instantiate("MPBot", new Vector3(0, 10 + PhotonNetwork.room.PlayerCount * 5, 0), Quaternion.identity, 0, data);
                 characters.Add(bott);
 
                 CharacterColor block = bott.GetComponent<CharacterColor>();
@@ -135,7 +135,7 @@ public class MPGame : Photon.MonoBehaviour
         {
             // Waiting or counting down until the summed value reaches 30 sends everyone back to
             // the menu.
-            disconectTimer += Time.fixedDeltaTime;
+            disconectTimer += Time.deltaTime;
             if (disconectTimer >= 30)
             {
                 StartCoroutine(IDisconect());

@@ -44,7 +44,7 @@ public class MPLobby : Photon.MonoBehaviour {
 		instance = this;
         // The spawn height rises by 5 per counted player, e.g. 3 players gives y = 25, which keeps
         // new players from spawning inside each other.
-        player = PhotonNetwork.Instantiate(skins[PlayerPrefs.GetInt("Skin")].name, new Vector3(0, 10 + (PhotonNetwork.countOfPlayers * 5), 0), Quaternion.identity, 0);
+        player = PhotonNetwork.Instantiate(skins[PlayerPrefs.GetInt("Skin")].name, new Vector3(0, 10 + (PhotonNetwork.room.PlayerCount * 5), 0), Quaternion.identity, 0);
         player.GetComponent<MPCharacterController>().joyStick = joyStick;
 		PhotonNetwork.player.SetTeam(PunTeams.Team.none);
 	}

@@ -54,7 +54,8 @@ public class MPMainMenu : UnityEngine.MonoBehaviour, IPunCallbacks {
 			IsOpen = isOpen.isOn,
 			IsVisible = isOpen.isOn,
 			MaxPlayers = (byte)maxPlayers,
-			CustomRoomProperties = new Hashtable() { { "game", "stickman3" } }
+			CustomRoomProperties = new Hashtable() { { "game", "stickman3" } },
+			CustomRoomPropertiesForLobby = new string[] { "game" }
 		};
 
 		// The default TypedLobby is used so the room is listed where JoinRandomRoom looks.
@@ -174,11 +175,11 @@ public class MPMainMenu : UnityEngine.MonoBehaviour, IPunCallbacks {
 
 	/// <summary>
 	/// When no room matches, a new open room for 4 players is created with a random name in
-	/// 0..99999. This room carries no "stickman3" property, so random joins filtered on that tag
-	/// will not find it.
+	/// 0..99999, tagged "stickman3" in the lobby so that the next quick match finds it.
 	/// </summary>
 	public void OnPhotonRandomJoinFailed(object[] codeAndMsg) {
-		RoomOptions options = new RoomOptions() { IsVisible = true, IsOpen = true, MaxPlayers = 4, PublishUserId = true };
+		RoomOptions options = new RoomOptions() { IsVisible = true, IsOpen = true, MaxPlayers = 4, PublishUserId = true,
+			CustomRoomProperties = new Hashtable() { { "game", "stickman3" } }, CustomRoomPropertiesForLobby = new string[] { "game" } };
 
 		TypedLobby typedLobby = new TypedLobby();
 

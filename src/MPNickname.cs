@@ -42,7 +42,8 @@ public class MPNickname : Photon.MonoBehaviour
         {
             // Bots must be instantiated with their bot number as the first instantiation data
             // item, or this cast throws.
-            textMesh.text = "Bot " + (int)photonView.instantiationData[0];
+            nickName = "Bot " + (int)photonView.instantiationData[0];
+            textMesh.text = nickName;
             textMesh.color = Color.red;
         }
     }

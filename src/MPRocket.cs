@@ -17,6 +17,7 @@ public class MPRocket : MonoBehaviour
         Collider2D[] hitColliders = Physics2D.OverlapCircleAll(transform.position, 5f);
         GameObject effect = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/Explosion"));
         effect.transform.position = transform.position;
+        var damagedBodies = new System.Collections.Generic.List<Transform>();
 
         foreach (Collider2D hitcollider in hitColliders)
         {
@@ -27,11 +28,11 @@ public class MPRocket : MonoBehaviour
                 explodable.explode();
             }
 
-            // Damage is applied once per collider, so a character with three colliders in range
-            // takes 30.
+            // Damage is applied once per character, however many of its colliders are in range.
             Transform hitBody = hitcollider.gameObject.transform.root;
-            if (hitBody.GetComponent<CharacterParams>() != null)
+            if (hitBody.GetComponent<CharacterParams>() != null && !damagedBodies.Contains(hitBody))
             {
+                damagedBodies.Add(hitBody);
                 hitBody.GetComponent<CharacterParams>().Damage(10, owner);
 
                 GameObject blood = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/PlayerHit"));

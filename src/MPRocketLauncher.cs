@@ -69,9 +69,10 @@ public class MPRocketLauncher : Weapon {
             rb.AddForce(-transform.right * bulletSpeed);
 
         GameCamera.instance.Shake(2f);
-        // parentRb stays null until the first pickup, so recoil applies only while held.
+        // parentRb stays null until the first pickup, so recoil applies only while held, against
+        // the way the rocket flies.
         if(parentRb!=null)
-        parentRb.AddForce(-transform.right * recoil);
+        parentRb.AddForce(-transform.right * Mathf.Sign(transform.localScale.x) * recoil);
 
         float angle;
 
@@ -136,7 +137,8 @@ public class MPRocketLauncher : Weapon {
         enemyWeapons.weapon = null;
         enemyWeapons.usedWeapon = false;
 
-        allowPickUp = true;
+        allowPickUp = false;
+        timerToPickUp = 0;
         used = false;
 
         allowShoot = false;

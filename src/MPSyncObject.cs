@@ -14,6 +14,9 @@ public class MPSyncObject : Photon.MonoBehaviour
     private void Awake()
     {
         rb = GetComponent<Rigidbody2D>();
+        // Until the first update arrives, the body is held where it is.
+        pos = rb.position;
+        rot = rb.rotation;
         // With OwnershipOption.Request, other clients can ask to take over the view.
         photonView.ownershipTransfer = OwnershipOption.Request;
         if (!PhotonNetwork.isMasterClient)

@@ -132,6 +132,15 @@ public class RoundJobs : Play
 		Assert.Contains(Host.Objects, g => g.name.Contains("piece"));
 		Assert.True(bot.GetComponent<CharacterParams>().isDeath);
 		Assert.True(Player.GetComponent<Nickname>().kills >= 1);
+		// The rocket hurt its holder, once for all the parts in range, and made it drop the launcher.
+		Assert.Equal(190, Player.GetComponent<CharacterParams>().health);
+		// Flipped, the launcher fires the other way, and the recoil still pushes against the rocket.
+		var launcher = Find<MPRocketLauncher>("RocketLauncher");
+		launcher.recoil = 5000;
+		launcher.transform.localScale = new Vector3(-1, 1, 1);
+		Do("wait 2.1");
+		Enter(Parts(Player).rightLegLower, "RocketLauncherPickup");
+		Assert.True(Vector2.Dot(Parts(Player).rightHandUpper.velocity, launcher.transform.right) > 1);
 	}
 
 	[Fact]

@@ -36,6 +36,8 @@ public class RoomOptions
 	public bool IsVisible = true;
 	public byte MaxPlayers;
 	public Hashtable CustomRoomProperties = new Hashtable();
+	/// <summary>The custom properties the lobby lists, the only ones a random join can match.</summary>
+	public string[] CustomRoomPropertiesForLobby = new string[0];
 	public bool PublishUserId;
 }
 
@@ -46,6 +48,8 @@ public class Room
 	public bool IsVisible { get; set; }
 	public byte MaxPlayers { get; internal set; }
 	public Hashtable CustomProperties { get; internal set; }
+	internal string[] propertiesListedInLobby;
+	public int PlayerCount => players.Count;
 	internal readonly List<PhotonPlayer> players = new List<PhotonPlayer>();
 	/// <summary>Each room numbers its players from 1.</summary>
 	internal int lastActor;
@@ -155,7 +159,7 @@ public static class PhotonNetwork
 			bool fits = r.IsOpen && (expectedMaxPlayers == 0 || r.MaxPlayers == expectedMaxPlayers) && r.players.Count < (r.MaxPlayers == 0 ? int.MaxValue : r.MaxPlayers);
 			if (expectedCustomRoomProperties != null)
 				foreach (var pair in expectedCustomRoomProperties)
-					fits &= r.CustomProperties.TryGetValue(pair.Key, out var v) && Equals(v, pair.Value);
+					fits &= Array.IndexOf(r.propertiesListedInLobby, pair.Key) >= 0 && r.CustomProperties.TryGetValue(pair.Key, out var v) && Equals(v, pair.Value);
 			if (fits) { Enter(r, false); return true; }
 		}
 		Later("OnPhotonRandomJoinFailed", new object[] { new object[] { (short)32760, "No match found" } });
@@ -179,7 +183,8 @@ public static class PhotonNetwork
 		var r = new Room
 		{
 			Name = roomName, IsOpen = roomOptions.IsOpen, IsVisible = roomOptions.IsVisible, MaxPlayers = roomOptions.MaxPlayers,
-			CustomProperties = roomOptions.CustomRoomProperties ?? new Hashtable()
+			CustomProperties = roomOptions.CustomRoomProperties ?? new Hashtable(),
+			propertiesListedInLobby = roomOptions.CustomRoomPropertiesForLobby ?? new string[0]
 		};
 		rooms[roomName] = r;
 		Enter(r, true);

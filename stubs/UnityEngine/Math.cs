@@ -181,6 +181,7 @@ namespace UnityEngine
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+		public static float Sign(float f) => f >= 0 ? 1 : -1;
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static float PingPong(float t, float length)
 		{
