@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MultiplayerJobs : Play
+public class MultiplayerTests : Play
 {
 	static void ToLobby()
 	{

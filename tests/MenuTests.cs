@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuJobs : Play
+public class MenuTests : Play
 {
 	[Fact]
 	public void Launch_ResetsSaveDataOnceSetsDefaultsAndOpensTheMenu()

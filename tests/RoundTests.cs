@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class RoundJobs : Play
+public class RoundTests : Play
 {
 	[Fact]
 	public void SinglePlayerRound_StartsFromTheZone_EndsWithThePanelAndPays()

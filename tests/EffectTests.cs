@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class EffectJobs : Play
+public class EffectTests : Play
 {
 	[Fact]
 	public void Language_TextsFollowIt_OurGamesShowsTheSystemLanguagesPanelAndOpensTheStore()
