@@ -62,18 +62,18 @@ public class Automatic : Weapon
 
         newBullet.GetComponent<Bullet>().owner = owner.GetComponent<Nickname>();
 
-         Rigidbody2D newBullerRB = newBullet.GetComponent<Rigidbody2D>();
+         Rigidbody2D newBulletRB = newBullet.GetComponent<Rigidbody2D>();
          // This stops the new bullet from hitting the gun that spawned it.
-         Physics2D.IgnoreCollision(newBullerRB.GetComponent<Collider2D>(), GetComponent<Collider2D>());
+         Physics2D.IgnoreCollision(newBulletRB.GetComponent<Collider2D>(), GetComponent<Collider2D>());
 
         // A negative x scale means the weapon is flipped, so the bullet is pushed the other way.
         if (transform.localScale.x > 0)
         {
-            newBullerRB.AddForce(transform.right * bulletSpeed);
+            newBulletRB.AddForce(transform.right * bulletSpeed);
         }
         else
         {
-            newBullerRB.AddForce(-transform.right * bulletSpeed);
+            newBulletRB.AddForce(-transform.right * bulletSpeed);
         }
 
         GameCamera.instance.Shake(2);
@@ -85,7 +85,7 @@ public class Automatic : Weapon
         float rotationZ = Mathf.Atan2(difference.y, difference.x) * Mathf.Rad2Deg;
 
         Debug.Log(transform.rotation);
-        newBullerRB.transform.rotation= transform.rotation;
+        newBulletRB.transform.rotation= transform.rotation;
     }
 
 

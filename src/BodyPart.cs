@@ -48,9 +48,9 @@ public class BodyPart : MonoBehaviour {
 		if(((1 << collision.gameObject.layer) & charParams.worldLayers) != 0) {
 			charController.allowJump = true;
 			if(!charParams.isDeath && makeSmoke) {
-				GameObject ts = PoolManager.SpawnObject(Resources.Load("Effects/TouchSmoke") as GameObject);
-				ts.transform.position = collision.contacts[0].point;
-				ts.transform.eulerAngles = new Vector3(-90, 0, 0);
+				GameObject touchSmoke = PoolManager.SpawnObject(Resources.Load("Effects/TouchSmoke") as GameObject);
+				touchSmoke.transform.position = collision.contacts[0].point;
+				touchSmoke.transform.eulerAngles = new Vector3(-90, 0, 0);
 			}
 		}
 		if(((1 << collision.gameObject.layer) & charParams.damagedLayers) != 0) {
@@ -71,12 +71,12 @@ public class BodyPart : MonoBehaviour {
 			// The hit effect depends only on relative speed above 150, whether or not damage is
 			// allowed.
 			if (relVel.magnitude > 150) {
-				GameObject ph = PoolManager.SpawnObject(Resources.Load("Effects/PlayerHit") as GameObject);
-				ph.transform.position = collision.contacts[0].point;
-				ph.transform.rotation = Quaternion.LookRotation(collision.relativeVelocity.normalized, Vector3.forward);
-				var em = ph.GetComponent<ParticleSystem>().main;
+				GameObject playerHit = PoolManager.SpawnObject(Resources.Load("Effects/PlayerHit") as GameObject);
+				playerHit.transform.position = collision.contacts[0].point;
+				playerHit.transform.rotation = Quaternion.LookRotation(collision.relativeVelocity.normalized, Vector3.forward);
+				var mainModule = playerHit.GetComponent<ParticleSystem>().main;
 				// Particles are tinted with this fighter's colour, not the attacker's.
-				em.startColor = charParams.GetComponent<CharacterColor>().characterColor;
+				mainModule.startColor = charParams.GetComponent<CharacterColor>().characterColor;
 			}
 		}
 	}

@@ -12,12 +12,12 @@ public class Bullet : MonoBehaviour {
     public Nickname owner;
 
 
-    Quaternion test;
+    Quaternion lastRotation;
 
     void Update()
     {
         // The latest rotation is cached for aiming the player-hit particles.
-        test = transform.rotation;
+        lastRotation = transform.rotation;
     }
 
     void OnCollisionEnter2D(Collision2D collision) {
@@ -58,7 +58,7 @@ public class Bullet : MonoBehaviour {
             {
                 GameObject spark = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/PlayerHit"));
                 spark.transform.position = collision.contacts[0].point;
-                spark.transform.rotation = Quaternion.Euler(-test.eulerAngles.z, 90, 0);
+                spark.transform.rotation = Quaternion.Euler(-lastRotation.eulerAngles.z, 90, 0);
                 var main = spark.GetComponent<ParticleSystem>().main;
                 main.startColor = root.GetComponent<CharacterColor>().characterColor;
             }

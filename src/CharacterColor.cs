@@ -18,18 +18,18 @@ public class CharacterColor : MonoBehaviour {
 			// is applied to all child sprites.
 			characterColor = Random.ColorHSV(0, 1, 1, 1, 1, 1);
 		}
-		var spritesT = GetComponentsInChildren<SpriteRenderer>();
-		foreach(var spriteT in spritesT) {
-			spriteT.color = characterColor;
+		var sprites = GetComponentsInChildren<SpriteRenderer>();
+		foreach(var sprite in sprites) {
+			sprite.color = characterColor;
 		}
 	}
 
 	public void SetColor(int id) {
-		var spritesT = GetComponentsInChildren<SpriteRenderer>();
+		var sprites = GetComponentsInChildren<SpriteRenderer>();
 		// id must be a valid index into colors.
 		characterColor = colors[id];
-		foreach(var spriteT in spritesT) {
-			spriteT.color = colors[id];
+		foreach(var sprite in sprites) {
+			sprite.color = colors[id];
 		}
 	}
 }

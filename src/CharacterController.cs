@@ -167,10 +167,10 @@ public class CharacterController : MonoBehaviour
         allowJump = false;
         jumpDelay = 0;
 
-        GameObject g = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/Jump"));
+        GameObject jumpEffect = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/Jump"));
         // The dust effect is placed 2 units under the head and tilted -90 on X.
-        g.transform.position = charParts.head.position + Vector2.down * 2;
-        g.transform.eulerAngles = new Vector3(-90, 0, 0);
+        jumpEffect.transform.position = charParts.head.position + Vector2.down * 2;
+        jumpEffect.transform.eulerAngles = new Vector3(-90, 0, 0);
     }
     /// <summary>
     /// Unlike Jump, checks the 0.4 s delay and allowJump itself and does no camera shake.
@@ -183,9 +183,9 @@ public class CharacterController : MonoBehaviour
             allowJump = false;
             jumpDelay = 0;
 
-            GameObject g = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/Jump"));
-            g.transform.position = charParts.head.position + Vector2.down * 2;
-            g.transform.eulerAngles = new Vector3(-90, 0, 0);
+            GameObject jumpEffect = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/Jump"));
+            jumpEffect.transform.position = charParts.head.position + Vector2.down * 2;
+            jumpEffect.transform.eulerAngles = new Vector3(-90, 0, 0);
         }
 
     }

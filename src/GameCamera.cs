@@ -8,7 +8,7 @@ public class GameCamera : MonoBehaviour
 {
     private Camera cam;
     private Vector3 savePos;
-    private Vector3 savePos2;
+    private Vector3 restPos;
 
     public static GameCamera instance;
 
@@ -20,7 +20,7 @@ public class GameCamera : MonoBehaviour
         instance = this;
         cam = GetComponent<Camera>();
         savePos = transform.position;
-        savePos2 = savePos;
+        restPos = savePos;
     }
 
     public void Update()
@@ -30,10 +30,10 @@ public class GameCamera : MonoBehaviour
             transform.position = Vector3.Lerp(transform.position, movePos, Time.deltaTime * 5);
         } else
         {
-            // The camera follows savePos while savePos itself drifts back to savePos2, so a shake
+            // The camera follows savePos while savePos itself drifts back to restPos, so a shake
             // decays over two smoothing stages.
             transform.position = Vector3.Lerp(transform.position, savePos, Time.deltaTime*5);
-            savePos = Vector3.Lerp(savePos, savePos2, Time.deltaTime*5);
+            savePos = Vector3.Lerp(savePos, restPos, Time.deltaTime*5);
         }
     }
 

@@ -32,12 +32,12 @@ public class GameEndUI : MonoBehaviour
         // Whole seconds as minutes and zero-padded seconds, so 125.7 shows "2:05".
         gameTime.text = $"{(int)time / 60}:{(int)time % 60:00}";
 
-        Nickname whoWinText = GameController.instance.lastAlived.GetComponent<Nickname>();
+        Nickname winner = GameController.instance.lastAlived.GetComponent<Nickname>();
 
         // The player counts as the winner when the last alive character's nickname matches theirs.
-        if (whoWinText.nickName == GameController.instance.player.GetComponent<Nickname>().nickName)
+        if (winner.nickName == GameController.instance.player.GetComponent<Nickname>().nickName)
         {
-            int deathPlayers = 0;
+            int alivePlayers = 0;
             // Counts entries in the first four charParams that are not dead. Exactly one gives a
             // win; none or several give a draw.
             for (int i = 0; i < 4; i++)
@@ -46,11 +46,11 @@ public class GameEndUI : MonoBehaviour
                 
                 if (cp.isDeath == false)
                 {
-                    deathPlayers++;
+                    alivePlayers++;
                 }
             }
 
-            if (deathPlayers > 1 || deathPlayers == 0)
+            if (alivePlayers > 1 || alivePlayers == 0)
             {
                 draw.SetActive(true);
                 youWin.gameObject.SetActive(false);
@@ -73,7 +73,7 @@ public class GameEndUI : MonoBehaviour
             nickNameBackground.color = loseColor;
         }
 
-        whoWin.text = whoWinText.nickName;
+        whoWin.text = winner.nickName;
 
         
         // Coins are five per kill of the player's plus five, so 3 kills give 20.

@@ -111,17 +111,17 @@ public class GarderobeUI : MonoBehaviour
 	/// </summary>
 	private void UpdateUI()
 	{
-		foreach (GameObject current in this.masks)
+		foreach (GameObject mask in this.masks)
 		{
-			current.SetActive(false);
+			mask.SetActive(false);
 		}
-		foreach (GameObject current2 in this.bodys)
+		foreach (GameObject body in this.bodys)
 		{
-			current2.SetActive(false);
+			body.SetActive(false);
 		}
-		foreach (GameObject current3 in this.pants)
+		foreach (GameObject pant in this.pants)
 		{
-			current3.SetActive(false);
+			pant.SetActive(false);
 		}
 		this.masks[this.currentMask].SetActive(true);
 		this.bodys[this.currentBody].SetActive(true);

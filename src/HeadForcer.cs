@@ -24,16 +24,16 @@ public class HeadForcer : MonoBehaviour {
 
 		if(hit.collider)
 		{
-			// Example: height 4 and ground 1 below give a = 0.25, so the force is 0.75 * headForce
-			// = 2250.
+			// Example: height 4 and ground 1 below give normalPercent = 0.25, so the force is
+			// 0.75 * headForce = 2250.
 			var distanceFromGround = Vector3.Distance(transform.position, hit.point);
 			// Ranges from 0 at the body to 1 at the ray's end, which colours the debug line.
-			var a = distanceFromGround / height;
-			Debug.DrawLine(transform.position, hit.point, gradient.Evaluate(a));
+			var normalPercent = distanceFromGround / height;
+			Debug.DrawLine(transform.position, hit.point, gradient.Evaluate(normalPercent));
 
 			
 			
-			rb.AddForce(Vector3.up * (1 - a) * headForce);
+			rb.AddForce(Vector3.up * (1 - normalPercent) * headForce);
 		}else {
 			Debug.DrawLine(transform.position, transform.position + Vector3.down * 10, Color.white);
 

@@ -32,14 +32,14 @@ public class LevelChanger : MonoBehaviour {
 	public int GetNextLevel()
 	{
 
-		int r = idLevel;
-		r++;
+		int nextLevel = idLevel;
+		nextLevel++;
 
-		if(r >= levels.Count)
+		if(nextLevel >= levels.Count)
 		{
-			r = 0;
+			nextLevel = 0;
 		}
-		return r;
+		return nextLevel;
 	}
 
 	/// <summary>

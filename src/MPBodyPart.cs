@@ -55,10 +55,10 @@ public class MPBodyPart : MonoBehaviour
             // Landing smoke only on parts with makeSmoke, and not once the character is dead.
             if (!charParams.isDeath && makeSmoke)
             {
-                GameObject efect = PoolManager.SpawnObject(Resources.Load("Effects/TouchSmoke") as GameObject);
-                efect.transform.position = collision.contacts[0].point;
+                GameObject effect = PoolManager.SpawnObject(Resources.Load("Effects/TouchSmoke") as GameObject);
+                effect.transform.position = collision.contacts[0].point;
                 // -90 degrees about X turns the effect's forward axis to world up.
-                efect.transform.eulerAngles = new Vector3(-90, 0, 0);
+                effect.transform.eulerAngles = new Vector3(-90, 0, 0);
             }
         }
         if ((1 << collision.gameObject.layer & charParams.damagedLayers.value) != 0)
@@ -82,10 +82,10 @@ public class MPBodyPart : MonoBehaviour
             // with the character's colour.
             if (velo.magnitude > 150)
             {
-                GameObject efect = PoolManager.SpawnObject(Resources.Load("Effects/PlayerHit") as GameObject);
-                efect.transform.position = collision.contacts[0].point;
-                efect.transform.rotation = Quaternion.LookRotation(collision.relativeVelocity.normalized, Vector3.forward);
-                var mainParticle = efect.GetComponent<ParticleSystem>().main;
+                GameObject effect = PoolManager.SpawnObject(Resources.Load("Effects/PlayerHit") as GameObject);
+                effect.transform.position = collision.contacts[0].point;
+                effect.transform.rotation = Quaternion.LookRotation(collision.relativeVelocity.normalized, Vector3.forward);
+                var mainParticle = effect.GetComponent<ParticleSystem>().main;
                 mainParticle.startColor = charParams.GetComponent<CharacterColor>().characterColor;
             }
         }

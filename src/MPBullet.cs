@@ -13,7 +13,7 @@ public class MPBullet : Photon.MonoBehaviour {
 
 	public int idOwner;
 
-    private Quaternion test;
+    private Quaternion lastRotation;
 
     private void Start()
     {
@@ -22,7 +22,7 @@ public class MPBullet : Photon.MonoBehaviour {
     }
     private void Update()
     {
-        test = transform.rotation;
+        lastRotation = transform.rotation;
     }
     private void OnCollisionEnter2D(Collision2D collision) {
         if (PhotonNetwork.isMasterClient)
@@ -47,7 +47,7 @@ public class MPBullet : Photon.MonoBehaviour {
         GameObject particle = PoolManager.SpawnObject((GameObject)Resources.Load("Effects/PlayerHit"));
         particle.transform.position = pos;
         // Uses the rotation recorded in Update. On clients this is the local copy's rotation.
-        particle.transform.rotation = Quaternion.Euler(-test.eulerAngles.z, 90, 0);
+        particle.transform.rotation = Quaternion.Euler(-lastRotation.eulerAngles.z, 90, 0);
 
         ParticleSystem.MainModule main = particle.GetComponent<ParticleSystem>().main;
 

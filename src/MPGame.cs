@@ -62,8 +62,8 @@ public class MPGame : Photon.MonoBehaviour
         // Spawn height rises 5 units per counted player.
         player = PhotonNetwork.Instantiate(skins[PlayerPrefs.GetInt("Skin")].name, new Vector3(0, 10 + PhotonNetwork.room.PlayerCount * 5, 0), Quaternion.identity, 0);
 
-        CharacterColor block1 = player.GetComponent<CharacterColor>();
-        if (block1 != null)
+        CharacterColor playerColor = player.GetComponent<CharacterColor>();
+        if (playerColor != null)
         {
             player.GetComponent<CharacterColor>().SetColor(PhotonNetwork.player.ID);
         }
@@ -78,13 +78,13 @@ public class MPGame : Photon.MonoBehaviour
                 object[] data = new object[1];
                 data[0] = 4 - i;
 
-                GameObject bott = PhotonNetwork.Instantiate("MPBot", new Vector3(0, 10 + PhotonNetwork.room.PlayerCount * 5, 0), Quaternion.identity, 0, data);
-                characters.Add(bott);
+                GameObject bot = PhotonNetwork.Instantiate("MPBot", new Vector3(0, 10 + PhotonNetwork.room.PlayerCount * 5, 0), Quaternion.identity, 0, data);
+                characters.Add(bot);
 
-                CharacterColor block = bott.GetComponent<CharacterColor>();
-                if (block != null)
+                CharacterColor botColor = bot.GetComponent<CharacterColor>();
+                if (botColor != null)
                 {
-                    bott.GetComponent<CharacterColor>().SetColor((int)data[0] - 1);
+                    bot.GetComponent<CharacterColor>().SetColor((int)data[0] - 1);
                 }
             }
         }

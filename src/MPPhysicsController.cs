@@ -89,21 +89,21 @@ public class MPPhysicsController : Photon.MonoBehaviour
 
         if (!actived)
         {
-            MPPhysicsController mpph = gameObject.GetComponent<MPPhysicsController>();
+            MPPhysicsController physics = gameObject.GetComponent<MPPhysicsController>();
 
-            mpph.DisablePhysics();
+            physics.DisablePhysics();
             Debug.Log("Player ID " + id);
             // Ids are 1-based, so id 1 uses spawnPoints[0]; an id of 0 or one beyond the spawn
             // count throws.
             Vector3 pos = MPGame.instance.currentLevel.spawnPoints[id - 1].position;
-            mpph.Move(pos);
+            physics.Move(pos);
             gameObject.GetComponent<CharacterParts>().Reset();
         }
         else
         {
-            MPPhysicsController mpph = gameObject.GetComponent<MPPhysicsController>();
+            MPPhysicsController physics = gameObject.GetComponent<MPPhysicsController>();
 
-            mpph.EnablePhysics();
+            physics.EnablePhysics();
             gameObject.GetComponent<CharacterParts>().StopReset();
         }
     }

@@ -96,14 +96,14 @@ public class MPRocketLauncher : Weapon {
 
             owner = player;
 
-            CharacterParts enemyParts = owner.transform.root.GetComponent<CharacterParts>();
-            CharacterWeapons enemyWeapons = owner.transform.root.GetComponent<CharacterWeapons>();
+            CharacterParts ownerParts = owner.transform.root.GetComponent<CharacterParts>();
+            CharacterWeapons ownerWeapons = owner.transform.root.GetComponent<CharacterWeapons>();
 
-            transform.position = enemyParts.rightHandUpper.transform.position;
-            transform.rotation = enemyParts.rightHandUpper.transform.rotation;
+            transform.position = ownerParts.rightHandUpper.transform.position;
+            transform.rotation = ownerParts.rightHandUpper.transform.rotation;
 
             transform.rotation *= Quaternion.Euler(0f, 0f, -90f);
-            transform.SetParent(enemyParts.rightHandUpper.transform, true);
+            transform.SetParent(ownerParts.rightHandUpper.transform, true);
 
             // Set after parenting, so offset is relative to the hand.
             transform.localPosition = offset;
@@ -111,15 +111,15 @@ public class MPRocketLauncher : Weapon {
             // Kinematic, so it follows the hand instead of simulating.
             GetComponent<Rigidbody2D>().isKinematic = true;
 
-            parentRb = enemyParts.rightHandUpper;
+            parentRb = ownerParts.rightHandUpper;
 
             used = true;
 
             allowShoot = true;
 
             pickUpTrigger.SetActive(false);
-            enemyWeapons.weapon = this;
-            enemyWeapons.usedWeapon = true;
+            ownerWeapons.weapon = this;
+            ownerWeapons.usedWeapon = true;
         }
     }
 
@@ -133,9 +133,9 @@ public class MPRocketLauncher : Weapon {
         GetComponent<Rigidbody2D>().AddForce(Vector2.up * 7000f);
         GetComponent<Rigidbody2D>().AddTorque(5000f);
 
-        CharacterWeapons enemyWeapons = owner.transform.root.GetComponent<CharacterWeapons>();
-        enemyWeapons.weapon = null;
-        enemyWeapons.usedWeapon = false;
+        CharacterWeapons ownerWeapons = owner.transform.root.GetComponent<CharacterWeapons>();
+        ownerWeapons.weapon = null;
+        ownerWeapons.usedWeapon = false;
 
         allowPickUp = false;
         timerToPickUp = 0;

@@ -28,7 +28,7 @@ public class PartRounder : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		Vector3 vector = base.transform.eulerAngles;
+		Vector3 savedAngles = base.transform.eulerAngles;
 		base.transform.eulerAngles = Vector3.zero;
 		Color color = base.GetComponent<SpriteRenderer>().color;
 		this.upper = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Rounded_Part"));
@@ -59,6 +59,6 @@ public class PartRounder : MonoBehaviour
 			this.lower.GetComponent<CircleCollider2D>().enabled = false;
 		}
 		// This restores the rotation saved before the caps were placed.
-		base.transform.eulerAngles = vector;
+		base.transform.eulerAngles = savedAngles;
 	}
 }

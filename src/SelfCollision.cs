@@ -12,11 +12,11 @@ public class SelfCollision : MonoBehaviour
 	/// </summary>
 	private void Start()
 	{
-		Collider2D[] componentsInChildren = base.GetComponentsInChildren<Collider2D>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		Collider2D[] colliders = base.GetComponentsInChildren<Collider2D>();
+		for (int i = 0; i < colliders.Length; i++)
 		{
-			Collider2D col = componentsInChildren[i];
-			Collider2D[] array = componentsInChildren;
+			Collider2D col = colliders[i];
+			Collider2D[] array = colliders;
 			for (int j = 0; j < array.Length; j++)
 			{
 				Collider2D col2 = array[j];

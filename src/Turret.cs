@@ -85,7 +85,7 @@ public class Turret : MonoBehaviour {
 		var goes = new List<GameObject>();
 		goes.AddRange(GameObject.FindGameObjectsWithTag("Player"));
 
-		float distanceFromGround = 100000000;
+		float nearestDistance = 100000000;
 		Transform newTarget = null;
 
 		foreach(var go in goes)
@@ -105,9 +105,9 @@ public class Turret : MonoBehaviour {
 
 		
 
-				if(distance < distanceFromGround)
+				if(distance < nearestDistance)
 				{
-					distanceFromGround = distance;
+					nearestDistance = distance;
 					newTarget = head.transform;
 
 				}

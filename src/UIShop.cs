@@ -577,11 +577,11 @@ public class UIShop : MonoBehaviour
             case Items.Skins:
                 // Skins are looked up among the children of the skins panel rather than in
                 // listSkins, so both must stay in the same order.
-                var items = skins.transform.GetChild(selectedSkin);
+                var skinItem = skins.transform.GetChild(selectedSkin);
 
-                if (items.childCount>1)
+                if (skinItem.childCount>1)
                 {
-                    return int.Parse(items.GetChild(0).GetComponent<Text>().text);
+                    return int.Parse(skinItem.GetChild(0).GetComponent<Text>().text);
                 }
                 else
                 {
@@ -592,10 +592,10 @@ public class UIShop : MonoBehaviour
 
 
             case Items.Head:
-                var pitem = listheads[selectedHead].transform;
-                if (pitem.childCount > 1)
+                var headItem = listheads[selectedHead].transform;
+                if (headItem.childCount > 1)
                 {
-                    return int.Parse(pitem.GetChild(0).GetComponent<Text>().text);
+                    return int.Parse(headItem.GetChild(0).GetComponent<Text>().text);
                 }
                 else
                 {
@@ -603,10 +603,10 @@ public class UIShop : MonoBehaviour
                 }
 
             case Items.Body:
-                var bitem = listbodys[selectedBody].transform;
-                if (bitem.childCount > 1)
+                var bodyItem = listbodys[selectedBody].transform;
+                if (bodyItem.childCount > 1)
                 {
-                    return int.Parse(bitem.GetChild(0).GetComponent<Text>().text);
+                    return int.Parse(bodyItem.GetChild(0).GetComponent<Text>().text);
                 }
                 else
                 {
@@ -614,10 +614,10 @@ public class UIShop : MonoBehaviour
                 }
 
             case Items.Pants:
-                var paitem = listpants[selectedPant].transform;
-                if (paitem.childCount > 1)
+                var pantsItem = listpants[selectedPant].transform;
+                if (pantsItem.childCount > 1)
                 {
-                    return int.Parse(paitem.GetChild(0).GetComponent<Text>().text);
+                    return int.Parse(pantsItem.GetChild(0).GetComponent<Text>().text);
                 }
                 else
                 {
