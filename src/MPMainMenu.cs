@@ -178,7 +178,7 @@ public class MPMainMenu : UnityEngine.MonoBehaviour, IPunCallbacks {
 	/// 0..99999, tagged "stickman3" in the lobby so that the next quick match finds it.
 	/// </summary>
 	public void OnPhotonRandomJoinFailed(object[] codeAndMsg) {
-		RoomOptions options = new RoomOptions() { IsVisible = true, IsOpen = true, MaxPlayers = 4, PublishUserId = true,
+		RoomOptions options = new RoomOptions() { IsVisible = true, IsOpen = true, MaxPlayers = (byte)maxPlayers, PublishUserId = true,
 			CustomRoomProperties = new Hashtable() { { "game", "stickman3" } }, CustomRoomPropertiesForLobby = new string[] { "game" } };
 
 		TypedLobby typedLobby = new TypedLobby();
