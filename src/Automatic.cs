@@ -81,9 +81,6 @@ public class Automatic : Weapon
         if (parentRb != null)
             parentRb.AddForce((transform.right + Vector3.up) * recoil);
 
-        Vector3 difference = newBullet.transform.position - transform.right * bulletSpeed;
-        float rotationZ = Mathf.Atan2(difference.y, difference.x) * Mathf.Rad2Deg;
-
         Debug.Log(transform.rotation);
         newBulletRB.transform.rotation= transform.rotation;
     }

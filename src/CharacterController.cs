@@ -46,12 +46,6 @@ public class CharacterController : MonoBehaviour
     }
     public void FixedUpdate()
     {
-        float velocityLost = (lastVel - charParts.head.velocity).magnitude;
-
-        if (velocityLost > 50f)
-        {
-        }
-
         lastVel = charParts.head.velocity;
 
         // AI timers run at half speed, so an AI waits twice as long in real time for each jump and

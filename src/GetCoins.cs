@@ -72,7 +72,6 @@ public class GetCoins : MonoBehaviour
 			money,
 			"</i></color> coins!"
 		});
-		int @int = PlayerPrefs.GetInt("Money");
-		PlayerPrefs.SetInt("Money", @int + money);
+		PlayerPrefs.SetInt("Money", PlayerPrefs.GetInt("Money") + money);
 	}
 }

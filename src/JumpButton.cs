@@ -15,8 +15,6 @@ public class JumpButton : EventTrigger
 
 	private void Start()
 	{
-		List<GameObject> list = new List<GameObject>();
-		list.AddRange(GameObject.FindGameObjectsWithTag("Player"));
 		GameObject player = GameController.instance.player;
 		this.characterController = player.GetComponent<CharacterController>();
 	}

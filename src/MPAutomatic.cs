@@ -139,7 +139,7 @@ public class MPAutomatic : MPWeapon {
         Debug.Log(transform.rotation);
         // The instantiation data carries the speed and the owner's actor id; MPBullet reads them
         // back in the same order.
-        GameObject bullet = (GameObject)PhotonNetwork.Instantiate("Bullet", shootingPos.position, Quaternion.Euler(new Vector3(0, 0, 180+ang)), 0, new object[] { bulletSpeed, owner.ownerId });
+        GameObject bullet = PhotonNetwork.Instantiate("Bullet", shootingPos.position, Quaternion.Euler(new Vector3(0, 0, 180+ang)), 0, new object[] { bulletSpeed, owner.ownerId });
         Rigidbody2D bulletRb = bullet.GetComponent<Rigidbody2D>();
         // Without this the bullet would hit the weapon that fires it.
         Physics2D.IgnoreCollision(bulletRb.GetComponent<Collider2D>(), GetComponent<Collider2D>());

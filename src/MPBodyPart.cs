@@ -72,7 +72,6 @@ public class MPBodyPart : MonoBehaviour
             {
                 // Stops any fade left over, so two fades never fight over the colour.
                 StopAllCoroutines();
-              Nickname nick = collision.transform.root.GetComponent<Nickname>();
                 // Passes the attacker's PhotonView owner id, so the hit is credited to whoever made it.
                 StartCoroutine(Damage(collision.transform.root.GetComponent<PhotonView>().ownerId));
                 

@@ -35,11 +35,6 @@ Vector3 aiMovePos;
     {
         if (photonView.isMine)
         {
-            float mag = (lastVel - characterParts.head.velocity).magnitude;
-            if (mag > 50)
-            {
-            }
-
             lastVel = characterParts.head.velocity;
             // AI timers run at half speed. AI auto-jumps when jumpDelay passes 3, so every 6
             // seconds, and gets a push after 4 seconds.

@@ -72,7 +72,6 @@ public class MPLevelChanger : UnityEngine.MonoBehaviour {
 		populateLevelInfo.RequestOwnerShip();
 
 		GameObject player = MPGame.instance.player;
-		MPPhysicsController controller = player.GetComponent<MPPhysicsController>();
 		player.GetComponent<CharacterParts>().Reset();
 
 		StartCoroutine(IChangeLevel(populateLevelInfo));

@@ -72,8 +72,6 @@ public class MPPhysicsController : Photon.MonoBehaviour
 
     public void PlayersState(bool actived)
     {
-        PhotonPlayer[] list = PhotonNetwork.playerList;
-
         int id = 0;
 
         if (!isBot)

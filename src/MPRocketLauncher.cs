@@ -74,11 +74,6 @@ public class MPRocketLauncher : Weapon {
         if(parentRb!=null)
         parentRb.AddForce(-transform.right * Mathf.Sign(transform.localScale.x) * recoil);
 
-        float angle;
-
-        Vector3 vDist = obj.transform.position - transform.right * bulletSpeed;
-        angle = Mathf.Atan2(vDist.y, vDist.x) * Mathf.Rad2Deg;
-
         Debug.Log(transform.rotation);
         rb.transform.rotation = transform.rotation;
 

@@ -29,7 +29,7 @@ public class ScreenShoot : MonoBehaviour
 		// ReadPixels reads from the active render texture, so the texture must be made active
 		// before the read.
 		RenderTexture.active = renderTexture;
-		texture2D.ReadPixels(new Rect(0f, 0f, (float)pixelWidth, (float)pixelHeight), 0, 0);
+		texture2D.ReadPixels(new Rect(0f, 0f, pixelWidth, pixelHeight), 0, 0);
 		texture2D.Apply();
 		// Clearing the camera target and the active texture lets the camera draw to the screen
 		// again.

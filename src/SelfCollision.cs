@@ -16,10 +16,9 @@ public class SelfCollision : MonoBehaviour
 		for (int i = 0; i < colliders.Length; i++)
 		{
 			Collider2D col = colliders[i];
-			Collider2D[] array = colliders;
-			for (int j = 0; j < array.Length; j++)
+			for (int j = 0; j < colliders.Length; j++)
 			{
-				Collider2D col2 = array[j];
+				Collider2D col2 = colliders[j];
 				UnityEngine.Physics2D.IgnoreCollision(col, col2);
 			}
 		}
